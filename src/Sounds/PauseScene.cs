@@ -120,7 +120,7 @@ namespace Underline
 
 		void HandleRestartAction (object sender, TouchEventArgs e)
 		{
-			if(GameScene.Instance.chosenGameMode == GameMode.Competitive || GameScene.Instance.chosenGameMode == GameMode.TimeAttack)
+			if(GameScene.Instance.chosenGameMode == GameMode.Classic || GameScene.Instance.chosenGameMode == GameMode.TimeAttack)
 			{
 				WeaponSelectScene gameScene = new WeaponSelectScene ();
 				UISystem.SetScene (gameScene);

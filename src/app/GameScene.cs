@@ -1475,7 +1475,7 @@ namespace Underline
 			}
 			if(Globals.achievements.wordCount >= 100000)
 			{
-				Globals.notificationSystem.AwardAchievement(AchievementIDs.k10000Words);
+				Globals.notificationSystem.AwardAchievement(AchievementIDs.k100000Words);
 			}
 			if(Globals.achievements.gamesPlayed >= 100)
 			{
@@ -1575,7 +1575,7 @@ namespace Underline
 			
 				if(wordsPlayedThisGame.Contains("ALBINO") && wordsPlayedThisGame.Contains("PIXEL"))
 				{
-					Globals.notificationSystem.AwardAchievement(AchievementIDs.kSyraTraAchievement);
+					Globals.notificationSystem.AwardAchievement(AchievementIDs.kAlbinoPixelAchievement);
 				}
 			}
 			
@@ -3380,8 +3380,8 @@ namespace Underline
 				xMin = 0;
 			}
 			int xMax = x+1;
-			if(xMax>6) {
-				xMax = 6;
+			if(xMax>7) {
+				xMax = 7;
 			}
 		
 			for(int i = yMin; i <= yMax; i++) {

@@ -171,6 +171,7 @@ namespace Underline
 			this.RootWidget.AddChildLast(this.timeLeftP2Label);
 			this.RootWidget.AddChildLast(this.longestWordP2Label);
 			this.RootWidget.AddChildLast(this.scoreP2Label);
+			this.RootWidget.AddChildLast(this.winnerTitle);
 			foreach(Widget child in this.RootWidget.Children) 
 			{			
 				Utilities.ResizeUI(child);

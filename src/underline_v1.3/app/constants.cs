@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using Sce.PlayStation.HighLevel.UI;
 
 namespace Underline
 {
 	public class Globals
 	{	
-		public static System.Random rand = new System.Random();
+		public static System.Random random = new System.Random();
 		
 		public static int c_tileSize = 77;		
 		
@@ -13,6 +14,12 @@ namespace Underline
 		public static int initialBonusAmount = 0;
 		
 		public static GameSettings gameSettings = new GameSettings();
+		public static AchievementsData achievements = new AchievementsData();
+		public static NotificationSystem notificationSystem = new NotificationSystem();
+		
+		// dictionary, filled by Loading
+		public static List<string> wordList = new List<string>();
+		public static Trie trieList = new Trie();
 		
 		
 		// IAP
@@ -34,7 +41,7 @@ namespace Underline
 		
 		public static bool showDialogs = true;
 		
-		public static GameMode gameMode = GameMode.Classic;
+		public static GameMode currentGameMode = GameMode.Classic;
 		public static GameMode selectedGameMode = GameMode.Classic;
 		
 		public static int SWITCH;
@@ -151,7 +158,7 @@ namespace Underline
 		k6LetterWord,
 		kAZAchievement,
 		kUnderlineAchievement,
-		kSyraTraAchievement,
+		kAlbinoPixelAchievement,
 		kCreate8Words,
 		kCreate14Words,
 		kCreate20Words,

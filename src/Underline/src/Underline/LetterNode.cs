@@ -154,7 +154,7 @@ namespace Underline
 		public void SwapTileForMultiplier(int currentMultiplier)
 		{
 			// call support function
-			LetterNodeType type 	= (LetterNodeType)((int)LetterNodeType.kMultiplier2X + (currentMultiplier - 2));
+			LetterNodeType type 	= (LetterNodeType)((int)LetterNodeType.kMultiplier2x + (currentMultiplier - 2));
 			var multiplierTile 		= GameScene.Instance.CreateNewLetterTile("", type);
 			
 			multiplierTile.CenterSprite();

@@ -1,0 +1,155 @@
+using System;
+using Sce.PlayStation.Core;
+using Sce.PlayStation.Core.Audio;
+using Sce.PlayStation.Core.Imaging;
+using Sce.PlayStation.HighLevel.UI;
+
+namespace Underline
+{
+	/// <summary>
+	/// The last chance of a Classic or Time Attack game: use a lifeline
+	/// (or buy some) and play on, or go on to the game over.
+	/// </summary>
+	public class LifelinePopup : Dialog
+	{
+		// Control declarations
+		private Label Label_1;
+		private Button NoButton;
+		private Button YesButton;
+		private Button CloseBtn;
+		private SoundPlayer sound;
+		private bool closed = false;
+
+		public LifelinePopup()
+			: base(null, null)
+		{
+			this.SetPosition(0.0f, 0.0f);
+			this.SetSize(620.0f, 450.0f);
+			this.Anchors = Anchors.None;
+
+			sound = new Sound("/Application/assets/Sounds/button-click.wav").CreatePlayer();
+			sound.Volume = Globals.gameSettings.SfxVolume;
+
+			// Instantiate and initialize controls
+			Label_1 = new Label();
+			Label_1.Name = "Label_1";
+			
+			NoButton = new Button();
+			NoButton.Name = "NoButton";
+
+			YesButton = new Button();
+			YesButton.Name = "YesButton";
+
+			CloseBtn = new Button();
+			CloseBtn.Name = "CloseBtn";
+
+			Label_1.TextColor = new UIColor(1.0f, 1.0f, 1.0f, 1.0f);
+			Label_1.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 38, FontStyle.Regular);
+			Label_1.LineBreak = Sce.PlayStation.HighLevel.UI.LineBreak.Word;
+			Label_1.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
+			Label_1.Text = "Use a lifeline and play on?\nLifelines: " + Globals.gameSettings.Lifelines;
+
+			NoButton.IconImage = null;
+			NoButton.Style = ButtonStyle.Custom;
+			NoButton.CustomImage = new CustomButtonImageSettings()
+			{
+				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-no-off.png"),
+				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-no-on.png"),
+				BackgroundDisabledImage = null,
+				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
+			};
+	
+			YesButton.IconImage = null;
+			YesButton.Style = ButtonStyle.Custom;
+			YesButton.CustomImage = new CustomButtonImageSettings()
+			{
+				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-yes-off.png"),
+				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-yes-on.png"),
+				BackgroundDisabledImage = null,
+				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
+			};
+	
+			CloseBtn.IconImage = null;
+			CloseBtn.Style = ButtonStyle.Custom;
+			CloseBtn.CustomImage = new CustomButtonImageSettings()
+			{
+				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-close-off.png"),
+				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-close-on.png"),
+				BackgroundDisabledImage = null,
+				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
+			};
+			
+			BackgroundStyle = DialogBackgroundStyle.Custom;
+			CustomBackgroundImage = new ImageAsset("/Application/assets/Popup/popup-blank.png");
+			CustomBackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0);
+			CustomBackgroundColor = new UIColor(0.0f, 0.0f, 0.0f, 0.0f);
+			this.AddChildLast(Label_1);
+			this.AddChildLast(NoButton);
+			this.AddChildLast(YesButton);
+			this.AddChildLast(CloseBtn);
+			Label_1.PivotType = PivotType.MiddleCenter;
+			Label_1.SetPosition((Width / 2), (Height / 2) - 50);	
+			Label_1.SetSize(450.0f, 300.0f);
+			Label_1.Anchors = Anchors.None;
+			Label_1.Visible = true;
+			NoButton.PivotType = PivotType.MiddleCenter;
+			NoButton.SetPosition(420.0f, 334.0f);
+			NoButton.SetSize(199.0f, 65.0f);
+			NoButton.Anchors = Anchors.None;
+			NoButton.Visible = true;
+			YesButton.PivotType = PivotType.MiddleCenter;
+			YesButton.SetPosition(202.0f, 334.0f);
+			YesButton.SetSize(199.0f, 65.0f);
+			YesButton.Anchors = Anchors.None;
+			YesButton.Visible = true;
+			CloseBtn.PivotType = PivotType.MiddleCenter;
+			CloseBtn.SetPosition(548.0f, 70.0f);
+			CloseBtn.SetSize(66.0f, 66.0f);
+			CloseBtn.Anchors = Anchors.None;
+			CloseBtn.Visible = true;
+			YesButton.ButtonAction += HandleYesButtonButtonAction;
+			NoButton.ButtonAction += HandleNoButtonButtonAction;
+			CloseBtn.ButtonAction += HandleNoButtonButtonAction;
+		}
+		
+		// a lifeline bought in the store is used at once: the game goes on without this popup
+		protected override void OnUpdate(float elapsedTime)
+		{
+			base.OnUpdate(elapsedTime);
+			
+			if (GameScene.Instance.gameState != GameState.LifeLine) {
+				Close();
+			}
+		}
+		
+		private void Close()
+		{
+			if (!closed) {
+				closed = true;
+				Hide();
+			}
+		}
+		
+		private void HandleNoButtonButtonAction(object sender, TouchEventArgs e)
+		{
+			sound.Play();
+			Close();
+			GameScene.Instance.ContinueToGameOver();
+		}
+		
+		private void HandleYesButtonButtonAction(object sender, TouchEventArgs e)
+		{
+			sound.Play();
+
+			if (Globals.gameSettings.Lifelines > 0) {
+				Close();
+				GameScene.Instance.UseLifeline();
+			} else {
+				Dialog store = new IAPPopup(IAPType.Lifeline);
+				store.ShowEffect = new SlideInEffect(store, 400.0f, FourWayDirection.Down, SlideInEffectInterpolator.Elastic);
+				store.HideEffect = new TiltDropEffect();
+				store.Show();
+			}
+		}
+	}
+}
