@@ -458,7 +458,7 @@ namespace Underline
 		            xmlWriter.WriteEndDocument();
 		            xmlWriter.Flush();
 		        }
-		        using (StreamWriter writer = new StreamWriter("/Documents/Temp.xml", true))
+		        using (StreamWriter writer = new StreamWriter("/Documents/Temp.xml", false))
 				{
 		        	writer.Write(stringBuilder.ToString());
 		        }

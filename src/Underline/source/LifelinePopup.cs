@@ -33,51 +33,20 @@ namespace Underline
 			// Instantiate and initialize controls
 			Label_1 = new Label();
 			Label_1.Name = "Label_1";
-			
-			NoButton = new Button();
-			NoButton.Name = "NoButton";
-
-			YesButton = new Button();
-			YesButton.Name = "YesButton";
-
-			CloseBtn = new Button();
-			CloseBtn.Name = "CloseBtn";
-
 			Label_1.TextColor = new UIColor(1.0f, 1.0f, 1.0f, 1.0f);
 			Label_1.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 38, FontStyle.Regular);
 			Label_1.LineBreak = Sce.PlayStation.HighLevel.UI.LineBreak.Word;
 			Label_1.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
 			Label_1.Text = "Use a lifeline and play on?\nLifelines: " + Globals.gameSettings.Lifelines;
-
-			NoButton.IconImage = null;
-			NoButton.Style = ButtonStyle.Custom;
-			NoButton.CustomImage = new CustomButtonImageSettings()
-			{
-				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-no-off.png"),
-				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-no-on.png"),
-				BackgroundDisabledImage = null,
-				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
-			};
-	
-			YesButton.IconImage = null;
-			YesButton.Style = ButtonStyle.Custom;
-			YesButton.CustomImage = new CustomButtonImageSettings()
-			{
-				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-yes-off.png"),
-				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-yes-on.png"),
-				BackgroundDisabledImage = null,
-				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
-			};
-	
-			CloseBtn.IconImage = null;
-			CloseBtn.Style = ButtonStyle.Custom;
-			CloseBtn.CustomImage = new CustomButtonImageSettings()
-			{
-				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-close-off.png"),
-				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-close-on.png"),
-				BackgroundDisabledImage = null,
-				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
-			};
+			Label_1.PivotType = PivotType.MiddleCenter;
+			Label_1.SetPosition((Width / 2), (Height / 2) - 50);	
+			Label_1.SetSize(450.0f, 300.0f);
+			Label_1.Anchors = Anchors.None;
+			Label_1.Visible = true;
+			
+			NoButton = CreateButton("NoButton", "no", 420.0f, 334.0f, 199.0f, 65.0f);
+			YesButton = CreateButton("YesButton", "yes", 202.0f, 334.0f, 199.0f, 65.0f);
+			CloseBtn = CreateButton("CloseBtn", "close", 548.0f, 70.0f, 66.0f, 66.0f);
 			
 			BackgroundStyle = DialogBackgroundStyle.Custom;
 			CustomBackgroundImage = new ImageAsset("/Application/assets/Popup/popup-blank.png");
@@ -87,29 +56,31 @@ namespace Underline
 			this.AddChildLast(NoButton);
 			this.AddChildLast(YesButton);
 			this.AddChildLast(CloseBtn);
-			Label_1.PivotType = PivotType.MiddleCenter;
-			Label_1.SetPosition((Width / 2), (Height / 2) - 50);	
-			Label_1.SetSize(450.0f, 300.0f);
-			Label_1.Anchors = Anchors.None;
-			Label_1.Visible = true;
-			NoButton.PivotType = PivotType.MiddleCenter;
-			NoButton.SetPosition(420.0f, 334.0f);
-			NoButton.SetSize(199.0f, 65.0f);
-			NoButton.Anchors = Anchors.None;
-			NoButton.Visible = true;
-			YesButton.PivotType = PivotType.MiddleCenter;
-			YesButton.SetPosition(202.0f, 334.0f);
-			YesButton.SetSize(199.0f, 65.0f);
-			YesButton.Anchors = Anchors.None;
-			YesButton.Visible = true;
-			CloseBtn.PivotType = PivotType.MiddleCenter;
-			CloseBtn.SetPosition(548.0f, 70.0f);
-			CloseBtn.SetSize(66.0f, 66.0f);
-			CloseBtn.Anchors = Anchors.None;
-			CloseBtn.Visible = true;
 			YesButton.ButtonAction += HandleYesButtonButtonAction;
 			NoButton.ButtonAction += HandleNoButtonButtonAction;
 			CloseBtn.ButtonAction += HandleNoButtonButtonAction;
+		}
+		
+		// a button of the popup's art, Popup/btn-popup-<image>-off.png and -on.png, centred at (x, y)
+		private Button CreateButton(string name, string image, float x, float y, float width, float height)
+		{
+			Button button = new Button();
+			button.Name = name;
+			button.IconImage = null;
+			button.Style = ButtonStyle.Custom;
+			button.CustomImage = new CustomButtonImageSettings()
+			{
+				BackgroundNormalImage = new ImageAsset("/Application/assets/Popup/btn-popup-" + image + "-off.png"),
+				BackgroundPressedImage = new ImageAsset("/Application/assets/Popup/btn-popup-" + image + "-on.png"),
+				BackgroundDisabledImage = null,
+				BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
+			};
+			button.PivotType = PivotType.MiddleCenter;
+			button.SetPosition(x, y);
+			button.SetSize(width, height);
+			button.Anchors = Anchors.None;
+			button.Visible = true;
+			return button;
 		}
 		
 		// a lifeline bought in the store is used at once: the game goes on without this popup

@@ -13,7 +13,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 	{
 		private readonly List<Node> children = new List<Node>();
 		private int order;
-		internal bool Running, Paused;
+		internal bool Running, Paused, Left;
 
 		public string Name { get; set; }
 		public Node Parent { get; private set; }
@@ -73,6 +73,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		internal void Enter()
 		{
 			Running = true;
+			Left = false;
 			OnEnter();
 			foreach (Node c in Children)
 				c.Enter();
@@ -82,6 +83,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		{
 			OnExit();
 			Running = false;
+			Left = true;
 			foreach (Node c in Children)
 				if (c.Running)
 					c.Exit();
@@ -99,8 +101,13 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		// Resources are disposed by the game's own OnExit; leaving a scene stops every node of it.
 		public void RegisterDisposeOnExitRecursive() { }
 
-		public void Schedule(Action<float> fn, int priority = 0) { Scheduler.Instance.Schedule(this, fn, 0, false, priority); }
-		public void ScheduleInterval(Action<float> fn, float interval, int priority = 0) { Scheduler.Instance.Schedule(this, fn, interval, false, priority); }
+		// A node that has left the running scene runs nothing: what it schedules then (e.g. from the game's solver task) is dropped.
+		public void Schedule(Action<float> fn, int priority = 0) { ScheduleInterval(fn, 0, priority); }
+		public void ScheduleInterval(Action<float> fn, float interval, int priority = 0)
+		{
+			if (!Left)
+				Scheduler.Instance.Schedule(this, fn, interval, false, priority);
+		}
 		public void Unschedule(Action<float> fn) { Scheduler.Instance.Unschedule(this, fn); }
 		public void PauseSchedulerAndActions() { Paused = true; }
 		public void ResumeSchedulerAndActions() { Paused = false; }
@@ -210,8 +217,11 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		public static Director Instance { get; private set; }
 		public DrawContext GL { get; private set; }
 
+		// A new start (a test's next run of Main): the scene a former Director ran leaves first.
 		public static void Initialize(uint sprites, uint drawHelpers, GraphicsContext context)
 		{
+			if (Instance != null && Instance.scene != null)
+				Instance.ReplaceScene(new Scene());
 			Instance = new Director();
 			Instance.GL = new DrawContext(context);
 		}
