@@ -93,6 +93,28 @@ namespace Underline.Tests
 			return "drag " + string.Join(" ", word.letters.Select(l => (55 + 65 * l.X) + " " + (500 - 65 * l.Y)));
 		}
 
+		// Plays on and returns what the stand-in printed meanwhile (screens, dialogs, looks).
+		protected static string Seen(string lines)
+		{
+			TextWriter console = Console.Out;
+			StringWriter seen = new StringWriter();
+			Console.SetOut(seen);
+			try
+			{
+				Play(lines);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			return seen.ToString();
+		}
+
+		protected static string Look()
+		{
+			return Seen("look");
+		}
+
 		protected static T Screen<T>() where T : Sce.PlayStation.HighLevel.UI.Scene
 		{
 			return Assert.IsType<T>(UISystem.CurrentScene);

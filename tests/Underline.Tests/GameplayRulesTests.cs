@@ -163,7 +163,7 @@ namespace Underline.Tests
 		}
 
 		[Fact]
-		public void Rules_LifelineWithNoneLeftOpensTheStoreAndStays()
+		public void Rules_LifelineWithNoneLeftOpensTheStoreAndStaysToBeDeclined()
 		{
 			GameScene game = Begin(GameMode.Classic, "wait 4", s => s.Lifelines = 0);
 			game.timeSinceLastWord = 29.9f;
@@ -174,6 +174,9 @@ namespace Underline.Tests
 			Assert.Contains("dialog: LifelinePopup", seen);
 			Assert.Equal(GameState.LifeLine, game.gameState);
 			Assert.Equal(0, Globals.gameSettings.Lifelines);
+
+			Play("tap 718 117\nwait 0.5\ntap 590 381\nwait 3");
+			Screen<GameOver>();
 		}
 
 		[Fact]

@@ -331,28 +331,6 @@ namespace Underline.Tests
 			return GameScene.Instance;
 		}
 
-		// What the typed lines print (screens, dialogs, look).
-		static string Seen(string lines)
-		{
-			TextWriter console = Console.Out;
-			StringWriter seen = new StringWriter();
-			Console.SetOut(seen);
-			try
-			{
-				Play(lines);
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			return seen.ToString();
-		}
-
-		static string Look()
-		{
-			return Seen("look");
-		}
-
 		// The settled board as the look shows it: (column, row) -> letter ('?' a multiplier, '#' a coin tile).
 		static Dictionary<(int, int), char> Board()
 		{

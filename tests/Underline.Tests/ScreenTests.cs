@@ -13,23 +13,6 @@ namespace Underline.Tests
 		// An InfoPopup (620x450, centred): its Yes, No and close buttons.
 		const string Yes = "tap 372 381", No = "tap 590 381", CloseInfo = "tap 718 117";
 
-		// Plays on and returns what the stand-in printed meanwhile (screens, dialogs, looks).
-		internal static string Seen(string lines)
-		{
-			TextWriter console = Console.Out;
-			StringWriter seen = new StringWriter();
-			Console.SetOut(seen);
-			try
-			{
-				Play(lines);
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			return seen.ToString();
-		}
-
 		internal static Widget Find(Widget root, string name)
 		{
 			foreach (Widget child in root.Children)

@@ -80,7 +80,7 @@ namespace Underline.Tests
 		public void J19_CoinsStoreListsTheProductsCreditsNothingUnpaidAndCloses()
 		{
 			OpenWeaponSelect();
-			string seen = ScreenTests.Seen(BuyCoins + "\nwait 1\nlook");
+			string seen = Seen(BuyCoins + "\nwait 1\nlook");
 			Assert.Contains("dialog: IAPPopup shown", seen);
 			foreach (string name in new[] { "25,000 Coins", "50,000 Coins", "100,000 Coins", "250,000 Coins" })
 				Assert.Contains("\"" + name + "\"", seen);
@@ -88,7 +88,7 @@ namespace Underline.Tests
 			Play(Product1 + "\nwait 1");
 			Assert.Equal(40000, Globals.gameSettings.CoinsTotal);
 			Assert.Equal("40000", Coins());
-			Assert.Contains("dialog: IAPPopup hidden", ScreenTests.Seen(CloseStore + "\nwait 1"));
+			Assert.Contains("dialog: IAPPopup hidden", Seen(CloseStore + "\nwait 1"));
 		}
 
 		[Fact]
@@ -97,7 +97,7 @@ namespace Underline.Tests
 			OpenWeaponSelect();
 			Play(BuyCoins + "\nwait 1");
 			InAppPurchaseDialog.NextPurchasePaidForTests = true;
-			string seen = ScreenTests.Seen(Product2 + "\nwait 1");
+			string seen = Seen(Product2 + "\nwait 1");
 			Assert.Contains("dialog: IAPPopup hidden", seen);
 			Assert.Equal(90000, Globals.gameSettings.CoinsTotal);
 			Assert.Equal("90000", Coins());

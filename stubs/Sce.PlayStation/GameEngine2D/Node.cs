@@ -101,7 +101,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		// Resources are disposed by the game's own OnExit; leaving a scene stops every node of it.
 		public void RegisterDisposeOnExitRecursive() { }
 
-		// A node that has left the running scene runs nothing: what it schedules then (e.g. from the game's solver task) is dropped.
+		// A node that has left the running scene runs nothing: what it schedules or runs then (e.g. from the game's solver task) is dropped.
 		public void Schedule(Action<float> fn, int priority = 0) { ScheduleInterval(fn, 0, priority); }
 		public void ScheduleInterval(Action<float> fn, float interval, int priority = 0)
 		{
@@ -112,7 +112,11 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 		public void PauseSchedulerAndActions() { Paused = true; }
 		public void ResumeSchedulerAndActions() { Paused = false; }
 
-		public void RunAction(ActionBase action) { ActionManager.Instance.Add(this, action); }
+		public void RunAction(ActionBase action)
+		{
+			if (!Left)
+				ActionManager.Instance.Add(this, action);
+		}
 		public ActionBase GetActionByTag(int tag) { return ActionManager.Instance.Find(this, tag); }
 		public void StopActionByTag(int tag) { ActionManager.Instance.Stop(ActionManager.Instance.Find(this, tag)); }
 
