@@ -101,7 +101,7 @@ namespace Underline
 			this.sfxMarker.SetSize (16.0f, 62.0f);
 			this.sfxMarker.Anchors = Anchors.None;
 			this.sfxMarker.Visible = true;
-			this.sfxVolume = Globals.gameSettings.SfxVolume*100.0f;
+			this.sfxVolume = (float)System.Math.Round(Globals.gameSettings.SfxVolume*100.0f);
 			
 			this.musicMarker = new Sce.PlayStation.HighLevel.UI.ImageBox();
 			this.musicMarker.Name = "MusicMarker";
@@ -111,7 +111,7 @@ namespace Underline
 			this.musicMarker.SetSize (16.0f, 62.0f);
 			this.musicMarker.Anchors = Anchors.None;
 			this.musicMarker.Visible = true;
-			this.musicVolume = Globals.gameSettings.MusicVolume*100.0f;
+			this.musicVolume = (float)System.Math.Round(Globals.gameSettings.MusicVolume*100.0f);
 			
 			this.musicMinusBtn = new Sce.PlayStation.HighLevel.UI.Button();
 			this.musicMinusBtn.Name = "MusicMinusBtn";

@@ -467,7 +467,7 @@ namespace Underline
 		
 			//Set GameState
 			gameState = GameState.InGame;
-			InGameUI.Instance.EnableWeapons(true);
+			InGameUI.Instance.EnableWeapons(chosenGameMode != GameMode.Wordsearch && chosenGameMode != GameMode.PassNPlay);
 		
 			//Schedule Tick
 			Instance.ScheduleInterval(Instance.Tick, 0);
@@ -2111,7 +2111,7 @@ namespace Underline
 			
 			if(chosenGameMode != GameMode.PassNPlay)
 			{
-				targetScore = currScore + wordScore;
+				targetScore += wordScore;
 			}
 			else
 			{
@@ -2119,11 +2119,11 @@ namespace Underline
 
 				if(passNPlayState == PassNPlayState.player1Turn)
 				{
-					player1TargetScore = player1Score + wordScore;
+					player1TargetScore += wordScore;
 				}	
 				else if(passNPlayState == PassNPlayState.player2Turn)
 				{
-					player2TargetScore = player2Score + wordScore;
+					player2TargetScore += wordScore;
 				}	
 			}
 			

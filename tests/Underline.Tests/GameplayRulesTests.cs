@@ -91,6 +91,14 @@ namespace Underline.Tests
 				Play(DragFor(Node(path)) + "\nwait 0.3");
 				Assert.Equal(new[] { match.ToUpper() }, game.wordsPlayedThisGame);
 				Assert.Equal(pattern.Where(c => c != '?').Sum(Value) * times, game.targetScore);
+
+				// A word played while the last one's score and feedback (250 for 4 letters) still count up adds to them.
+				int counted = game.targetScore;
+				Play("wait 1");
+				WordNode four = Word(w => w.word.Length == 4);
+				WordNode three = Word(w => w.word.Length == 3 && w.letters.All(l => four.letters.All(f => f.X != l.X)));
+				Play(DragFor(four) + "\nwait 1.2\n" + DragFor(three) + "\nwait 2.5");
+				Assert.Equal(counted + four.word.Sum(Value) + 250 + three.word.Sum(Value), game.currScore);
 				return;
 			}
 			throw new Xunit.Sdk.XunitException("no word through the multiplier tile");

@@ -104,9 +104,13 @@ namespace Underline.Tests
 		public void J8_WordsearchFullGridRefillsWithoutWeaponsOrLifeline()
 		{
 			GameScene game = Begin(GameMode.Wordsearch, "wait 4", s => s.BonusTypes = new[] { BonusType.kLineClear, BonusType.kNone, BonusType.kNone });
-			Assert.Equal(64, Board().Count);
+			Dictionary<(int, int), char> board = Board();
+			Assert.Equal(64, board.Count);
 			Assert.InRange(game.timeLeft, 115, 120);
 			Assert.DoesNotContain("btn-lineclear", Look());
+			Play("tap 660 392\nwait 1");
+			Assert.Equal(board.OrderBy(p => p.Key), Board().OrderBy(p => p.Key));
+			Assert.Equal(BonusType.kLineClear, Globals.gameSettings.BonusTypes[0]);
 
 			WordNode word = Word(w => true);
 			Play(DragFor(word) + "\nwait 1.5");
@@ -145,6 +149,8 @@ namespace Underline.Tests
 			Screen<GameOverP2P>();
 			string seen = Look();
 			Assert.Contains("player-1-wins.png", seen);
+			Match title = Regex.Match(seen, @"winnerTitle \[(-?\d+),-?\d+ (\d+)x");
+			Assert.InRange(int.Parse(title.Groups[1].Value), 0, 960 - int.Parse(title.Groups[2].Value));
 			Assert.Contains("\"" + word.word.ToUpper() + "\"", seen);
 			Assert.Contains("\"" + word.word.Sum(Value) + "\"", seen);
 			Assert.Contains("\"00:30:00\"", seen);

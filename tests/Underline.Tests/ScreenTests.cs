@@ -156,16 +156,19 @@ namespace Underline.Tests
 		public void J17_OptionsSaveTogglesAndVolumesThatHoldAfterARestart()
 		{
 			Start("");
+			Globals.gameSettings.SfxVolume = 0.3f;
+			Globals.gameSettings.Save();
+			Restart("");
 			UISystem.SetScene(new Options(false));
-			Play("tap 375 313\ntap 375 223\ntap 716 223\ntap 870 313\ntap 870 313\ntap 870 313\ntap 870 313\ntap 480 460");
+			Play("tap 375 313\ntap 375 223\ntap 716 223\ntap 716 223\ntap 716 223\ntap 716 223\ntap 870 313\ntap 870 313\ntap 870 313\ntap 870 313\ntap 480 460");
 			Screen<MainMenu>();
 			Assert.Equal("False", Saved("AutoHintsEnabled"));
-			Assert.Equal("0.9", Saved("SfxVolume"));
+			Assert.Equal("0", Saved("SfxVolume"));
 
 			Restart("");
 			Assert.False(Globals.gameSettings.AutoHintEnabled);
 			Assert.False(Globals.gameSettings.WordRepeatsAllowed);
-			Assert.Equal(0.9f, Globals.gameSettings.SfxVolume, 3);
+			Assert.Equal(0.0f, Globals.gameSettings.SfxVolume);
 			Assert.Equal(1.0f, Globals.gameSettings.MusicVolume, 3);
 		}
 

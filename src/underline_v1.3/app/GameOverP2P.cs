@@ -65,6 +65,7 @@ namespace Underline
 			{
 				this.winnerTitle.Image = new ImageAsset("/Application/assets/UI/GameOver/player-2-wins.png");
 			}
+			this.winnerTitle.PivotType = PivotType.Center;
 			this.winnerTitle.SetPosition(480f, 80f);
 			this.winnerTitle.SetSize(543f, 105f);
 			this.winnerTitle.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
