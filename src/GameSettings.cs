@@ -226,6 +226,8 @@ namespace Underline
 				XmlTextReader gameSettingsXmlReader = new XmlTextReader(gameSettingsReader);
 				gameSettingsXmlReader.XmlResolver = null;
 				
+				try
+				{
 				while(gameSettingsXmlReader.Read())	// Read the game settings and highscores
 				{
 					if (gameSettingsXmlReader.NodeType == XmlNodeType.Element)
@@ -349,9 +351,13 @@ namespace Underline
 						}
 					}
 				}
+				}
+				finally
+				{
 				gameSettingsXmlReader.Close();
 				gameSettingsReader.Close();
 				gameSettingsReader.Dispose();	
+				}
 			}
 			else
 			{

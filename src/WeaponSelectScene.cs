@@ -207,7 +207,7 @@ namespace Underline
             {
                 if (Globals.gameSettings.BonusTypes[i] != BonusType.kNone)
                 {
-                    if (AddBonusToList(Globals.gameSettings.BonusTypes[i]))
+                    if (AddBonusToList(Globals.gameSettings.BonusTypes[i], true))
                     {
                         switch (Globals.gameSettings.BonusTypes[i])
                         {
@@ -721,7 +721,7 @@ namespace Underline
             screen.Show();
         }
 
-        public bool AddBonusToList(BonusType bonusToAdd)
+        public bool AddBonusToList(BonusType bonusToAdd, bool paid = false)
         {
             for (int i = 0; i < 3; i++)
             {
@@ -786,7 +786,7 @@ namespace Underline
             switch (bonusToAdd)
             {
                 case BonusType.kVowelBlast:
-                    if (currentCoinsBalance - 3000 < 0)
+                    if (!paid && currentCoinsBalance - 3000 < 0)
                     {
                         return false;
                     }
@@ -800,7 +800,7 @@ namespace Underline
 
                     break;
                 case BonusType.kShuffle:
-                    if (currentCoinsBalance - 4000 < 0)
+                    if (!paid && currentCoinsBalance - 4000 < 0)
                     {
                         return false;
                     }
@@ -815,7 +815,7 @@ namespace Underline
 
                     break;
                 case BonusType.kHeadStart:
-                    if (currentCoinsBalance - 5000 < 0)
+                    if (!paid && currentCoinsBalance - 5000 < 0)
                     {
                         return false;
                     }
@@ -830,7 +830,7 @@ namespace Underline
 
                     break;
                 case BonusType.kFreeze:
-                    if (currentCoinsBalance - 6000 < 0)
+                    if (!paid && currentCoinsBalance - 6000 < 0)
                     {
                         return false;
                     }
@@ -844,7 +844,7 @@ namespace Underline
 
                     break;
                 case BonusType.kAnythingGoes:
-                    if (currentCoinsBalance - 5500 < 0)
+                    if (!paid && currentCoinsBalance - 5500 < 0)
                     {
                         return false;
                     }
@@ -858,7 +858,7 @@ namespace Underline
 
                     break;
                 case BonusType.kLineClear:
-                    if (currentCoinsBalance - 4500 < 0)
+                    if (!paid && currentCoinsBalance - 4500 < 0)
                     {
                         return false;
                     }

@@ -298,7 +298,7 @@ namespace Underline
 			MainMenu mainMenu = new MainMenu();
 			CrossFadeTransition transition = new CrossFadeTransition(200.0f, CrossFadeTransitionInterpolator.EaseOutQuad);
 			transition.NextSceneFront = false;
-			UISystem.SetScene(mainMenu);
+			UISystem.SetScene(mainMenu, transition);
 		}
 	}
 }

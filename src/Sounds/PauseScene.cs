@@ -159,7 +159,7 @@ namespace Underline
 		{
 			MainMenu mainMenu = new MainMenu ();
 			CrossFadeTransition transition = new CrossFadeTransition (200.0f, CrossFadeTransitionInterpolator.EaseOutQuad);
-			UISystem.SetScene (mainMenu);
+			UISystem.SetScene (mainMenu, transition);
 			Director.Instance.ReplaceScene (new Sce.PlayStation.HighLevel.GameEngine2D.Scene ());
 		}
 

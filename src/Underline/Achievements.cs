@@ -183,6 +183,7 @@ namespace Underline
 		private void HandleSpeedButtonButtonAction (object sender, TouchEventArgs e)
 		{
 			sound.Play();
+			selected.Image.Dispose();
 			selected.Image = new ImageAsset("/Application/assets/UI/Achievements/btn-achievements-speed-on.png");
 			selected.SetPosition(speedButton.X, speedButton.Y);
 			DisplayAchievementsPage(2);
@@ -191,6 +192,7 @@ namespace Underline
 		private void HandleWordsButtonButtonAction (object sender, TouchEventArgs e)
 		{
 			sound.Play();
+			selected.Image.Dispose();
 			selected.Image = new ImageAsset("/Application/assets/UI/Achievements/btn-achievements-words-on.png");
 			selected.SetPosition(wordsButton.X, wordsButton.Y);
 			DisplayAchievementsPage(1);
@@ -199,6 +201,7 @@ namespace Underline
 		private void HandleGlobalButtonButtonAction (object sender, TouchEventArgs e)
 		{
 			sound.Play();
+			selected.Image.Dispose();
 			selected.Image = new ImageAsset("/Application/assets/UI/Achievements/btn-achievements-extreme-on.png");
 			selected.SetPosition(globalButton.X, globalButton.Y);
 			DisplayAchievementsPage(3);
@@ -568,6 +571,9 @@ namespace Underline
 				case AchievementIDs.kUnderlineAchievement:
 					headerText = "Underline";
 				break;
+				case AchievementIDs.kAlbinoPixelAchievement:
+					headerText = "Albino Pixel";
+				break;
 				case AchievementIDs.kCreate8Words:
 					headerText = "8 WPM";
 				break;
@@ -642,6 +648,8 @@ namespace Underline
 			{
 				AchievementIDs ID = (AchievementIDs)n;
 				
+				if (achievementsPage1[x,y].Image != null)
+					achievementsPage1[x,y].Image.Dispose();
 				achievementsPage1[x,y].Image = Achievements.GetAchievementIcon(n, ID);
 				achievementsPage1Header[x,y].Text = Achievements.GetAchievementHeader(ID);
 				
@@ -756,7 +764,7 @@ namespace Underline
 			
 			MainMenu mainMenu = new MainMenu();
 			CrossFadeTransition menuTrans = new CrossFadeTransition(200.0f, CrossFadeTransitionInterpolator.Smooth);
-			UISystem.SetScene(mainMenu);
+			UISystem.SetScene(mainMenu, menuTrans);
 		}
 		
 		private void InitializeWidget(LayoutOrientation orientation)

@@ -189,7 +189,7 @@ namespace Underline
 		{
 			MainMenu mainMenu = new MainMenu();
 			CrossFadeTransition transition = new CrossFadeTransition(200, CrossFadeTransitionInterpolator.SineIn);
-			UISystem.SetScene(mainMenu);
+			UISystem.SetScene(mainMenu, transition);
 			Director.Instance.ReplaceScene(new Sce.PlayStation.HighLevel.GameEngine2D.Scene());
 		}
 		

@@ -407,7 +407,7 @@ namespace Underline
 				bestScore.Text = Globals.gameSettings.HighscoresClassic[0].ToString();
 			
 				TimeSpan t = TimeSpan.FromSeconds(timePlayed);
-				timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds);
+				timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 			}
 			else if(chosenGameMode == GameMode.TimeAttack || chosenGameMode == GameMode.Wordsearch || chosenGameMode == GameMode.PassNPlay) 
 			{
@@ -432,7 +432,7 @@ namespace Underline
 				if(chosenGameMode != GameMode.PassNPlay)
 				{
 					TimeSpan t = TimeSpan.FromSeconds(timeLeft);
-					timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds);
+					timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 				}
 			}
 			
@@ -576,7 +576,7 @@ namespace Underline
 				wordRepeatsAllowed = Globals.gameSettings.WordRepeatsAllowed;
 			}
 
-			Task.Factory.StartNew(() => Solve());
+			RunAction(new CallFunc(Solve));
 		}
 		
 		public void InitialiseGame()
@@ -1254,24 +1254,24 @@ namespace Underline
 			if(chosenGameMode == GameMode.Classic)
 			{
 				TimeSpan t = TimeSpan.FromSeconds(timePlayed);
-				timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds);
+				timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 			}
 			else if(chosenGameMode == GameMode.TimeAttack || chosenGameMode == GameMode.Wordsearch)
 			{
 				TimeSpan t = TimeSpan.FromSeconds(timeLeft);
-				timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds);
+				timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 			}
 			else if(chosenGameMode == GameMode.PassNPlay)
 			{
 				if(passNPlayState == PassNPlayState.player1Turn)
 				{
 					TimeSpan t = TimeSpan.FromSeconds(player1TimeLeft);
-					timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds);
+					timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 				}
 				else if(passNPlayState == PassNPlayState.player2Turn)
 				{
 					TimeSpan t = TimeSpan.FromSeconds(player2TimeLeft);
-					timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Minutes, t.Seconds, t.Milliseconds);
+					timer.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 				}
 			}
 		}
@@ -1504,7 +1504,7 @@ namespace Underline
 			if(chosenGameMode == GameMode.TimeAttack)
 			{
 				TimeSpan t = TimeSpan.FromSeconds(timePlayed);
-				if(t.Minutes >= 4)
+				if(t.TotalMinutes >= 4)
 				{
 					Globals.notificationSystem.AwardAchievement(AchievementIDs.kOver4MinsTimeAttack);
 				}
@@ -2252,7 +2252,7 @@ namespace Underline
 						timeBeforeNextLetterDrop = dropTimeLeftBeforeWordRemoved;
 						ScheduleInterval(SpawnLetters, dropTimeLeftBeforeWordRemoved);
 					
-						Task.Factory.StartNew(() => Solve());
+						RunAction(new CallFunc(Solve));
 						
 						if(chosenGameMode == GameMode.PassNPlay)
 						{
@@ -2321,7 +2321,6 @@ namespace Underline
 				}
 			}
 			
-			delayTime = 0.0f;
 			timeSinceLastWord = 0.0f;
 
 			if(gameState != GameState.Frozen)
@@ -2334,8 +2333,9 @@ namespace Underline
 			{
 				EndFreeze(0.0f);
 			}
+			delayTime = 0.0f;
 		
-			Task.Factory.StartNew(() => Solve());
+			RunAction(new CallFunc(Solve));
 			
 			if(chosenGameMode == GameMode.PassNPlay)
 			{
@@ -2397,7 +2397,7 @@ namespace Underline
 			
 			delayTime = 0.0f;
 		
-			Task.Factory.StartNew(() => Solve());
+			RunAction(new CallFunc(Solve));
 		}
 		
 		public void DisplayMiscFeedback(FeedbackType feedbackType, int scoreToAdd, int coinsToAward, Vector2 spawnPos)
@@ -2806,7 +2806,7 @@ namespace Underline
 			else if(newWord.Length >= 6)
 			{
 				displayBonusFeedback = true;
-				scoreToAdd += 250;
+				scoreToAdd += 1000;
 			}
 			
 			if(!displayBonusFeedback) 
@@ -3129,7 +3129,7 @@ namespace Underline
 			}
 			else
 			{
-				if(wordsPlayedThisGame.Contains(newWord) && !wordRepeatsAllowed)
+				if(wordsPlayedThisGame.Contains(newWord.ToUpper()) && !wordRepeatsAllowed)
 				{
 					Vector2i pos = currentWord[currentWord.Count / 2];
 					Vector2 spawnPos = gameBoard[pos.X, pos.Y].position;
@@ -3413,7 +3413,7 @@ namespace Underline
 				}
 			}
 		
-			if(wordsFoundInGame.Count <= 0)
+			if(wordsFoundInGame.Count <= 0 && chosenGameMode != GameMode.Wordsearch)
 			{
 				//No words found
 				Unschedule(SpawnLetters);
@@ -3508,7 +3508,7 @@ namespace Underline
 		
 			delayTime = 0.0f;
 		
-			Task.Factory.StartNew(() => Solve());
+			RunAction(new CallFunc(Solve));
 		}
 		
 		public void ShuffleLetters(float dt)
@@ -3552,7 +3552,7 @@ namespace Underline
 				}
 			}
 			
-			Task.Factory.StartNew(() => Solve());
+			RunAction(new CallFunc(Solve));
 		}
 
 		public void ShuffleBtnPressed()

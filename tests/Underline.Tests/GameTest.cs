@@ -20,7 +20,7 @@ namespace Underline.Tests
 	/// </summary>
 	public abstract class GameTest : IDisposable
 	{
-		static readonly string[] saveFiles = { "/Documents/GameSettings.xml", "/Documents/Achievements.xml", "/Documents/Temp.xml" };
+		static readonly string[] saveFiles = { "/Documents/GameSettings.xml", "/Documents/Achievements.xml", "/Documents/Temp.xml", "/Documents/AchievementsTemp.xml" };
 
 		protected GameTest()
 		{

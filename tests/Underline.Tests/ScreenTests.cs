@@ -221,6 +221,21 @@ namespace Underline.Tests
 		}
 
 		[Fact]
+		public void J16_AchievementsSaveOverALeftoverTempFileAndABadValueLeavesTheFileClosed()
+		{
+			Start("");
+			File.WriteAllText("/Documents/AchievementsTemp.xml", "<GameSettings><WordCount>5</WordCount></GameSettings>");
+			Globals.achievements.wordCount = 12;
+			Globals.achievements.Save();
+			Restart("");
+			Assert.Equal(12, Globals.achievements.wordCount);
+
+			File.WriteAllText("/Documents/Achievements.xml", "<GameSettings><WordCount>twelve</WordCount></GameSettings>");
+			Assert.Throws<FormatException>(() => Globals.achievements.Load());
+			new FileStream("/Documents/Achievements.xml", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+		}
+
+		[Fact]
 		public void J18_TutorialPagesThenPlayOrHome()
 		{
 			Start("");

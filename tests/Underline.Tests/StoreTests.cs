@@ -50,6 +50,14 @@ namespace Underline.Tests
 			Assert.Equal("kVowelBlast", ScreenTests.Saved("Bonus1"));
 			Assert.Equal("kHeadStart", ScreenTests.Saved("Bonus2"));
 			Assert.Equal("kNone", ScreenTests.Saved("Bonus3"));
+
+			// A saved weapon is paid already: it stays chosen when the coins left are below its cost.
+			Globals.gameSettings.CoinsTotal = 1000;
+			Globals.gameSettings.BonusTypes = new[] { BonusType.kFreeze, BonusType.kNone, BonusType.kNone };
+			UISystem.SetScene(new WeaponSelectScene());
+			Play(PlayButton);
+			Assert.Equal("1000", ScreenTests.Saved("CoinsTotal"));
+			Assert.Equal("kFreeze", ScreenTests.Saved("Bonus1"));
 		}
 
 		[Fact]

@@ -390,7 +390,7 @@ namespace Underline
 			this.coinsEarned = coinsEarned;
 
 			TimeSpan time = TimeSpan.FromSeconds(timePlayed);
-			timePlayedLabel.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", time.Minutes, time.Seconds, time.Milliseconds);
+			timePlayedLabel.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)time.TotalMinutes, time.Seconds, time.Milliseconds / 10);
 			scoreLabel.Text = score.ToString();
 
 			if (wordsPlayed.Count > 0)

@@ -207,11 +207,11 @@ namespace Underline
 			this.wordsPlayedP2 = wordsPlayedP2;
 			
 			TimeSpan span = TimeSpan.FromSeconds(timeLeftP1);
-			timeLeftP1Label.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Minutes, span.Seconds, span.Milliseconds);
+			timeLeftP1Label.Text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalMinutes, span.Seconds, span.Milliseconds / 10);
 			scoreP1Label.Text = scoreP1.ToString();
 			
 			span = TimeSpan.FromSeconds(timeLeftP2);
-			timeLeftP2Label.Text =  string.Format("{0:D2}:{1:D2}:{2:D2}", span.Minutes, span.Seconds, span.Milliseconds);
+			timeLeftP2Label.Text =  string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalMinutes, span.Seconds, span.Milliseconds / 10);
 			scoreP2Label.Text = scoreP2.ToString();
 			
 			if( wordsPlayedP1.Count > 0 )

@@ -37,7 +37,7 @@ namespace Underline
 		public string[] closingVowels = {"ie", "io", "io", "io"};
 		public string[] middleVowels = {"eU", "oA", "oai", "oua"}; 
 		public string[] endingWords = {"EY", "OH"}; 
-		public string[] Names = {"Kia-Lynn", "Jasiah", "Jaleen","Aarushi", "Aaban", "Aayansh", "Ayyam","Ana", "Eleanor", "Sarah", "Audrey", "Evelyn", "Maria", "Ashley", "Sophie", "Lily", "Grace", "Ellie", "Violet", "Ava","Sai","Prasanna", "Jazmin", "Alisa", "Kimberly", "Joy", "Marcus", "Nataveetus","Ananda","Darrien","laith","Yan","Pal","Jakub","Miinus","James	", "Ethan", "Lewis", "Oliver", "Lucas", "Brandon", "Bob", "Nelson", "Fred", "Harrison", "Callum", "Jake", "Noah", "Nathan", "Alex", "Jacob", "Cameron", "Tom", "Ben", "Charlie", "Connor", "David", "Lucas", "Steve"};
+		public string[] Names = {"Kia-Lynn", "Jasiah", "Jaleen","Aarushi", "Aaban", "Aayansh", "Ayyam","Ana", "Eleanor", "Sarah", "Audrey", "Evelyn", "Maria", "Ashley", "Sophie", "Lily", "Grace", "Ellie", "Violet", "Ava","Sai","Prasanna", "Jazmin", "Alisa", "Kimberly", "Joy", "Marcus", "Nataveetus","Ananda","Darrien","laith","Yan","Pal","Jakub","Miinus","James", "Ethan", "Lewis", "Oliver", "Lucas", "Brandon", "Bob", "Nelson", "Fred", "Harrison", "Callum", "Jake", "Noah", "Nathan", "Alex", "Jacob", "Cameron", "Tom", "Ben", "Charlie", "Connor", "David", "Lucas", "Steve"};
 		
 		public static bool showDialogs = true;
 		

@@ -71,6 +71,7 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D.Base
 		}
 
 		public void ImmEndQuads() { Common.Assert(count == expected); }
+		public void Dispose() { }
 	}
 }
 

@@ -73,7 +73,7 @@ namespace Underline
 				if (playList [i].Status == SoundStatus.Stopped) {
 					playList [i].Stop ();
 					playList [i].Dispose ();
-					playList.RemoveAt (i);
+					playList.RemoveAt (i--);
 				}
 			}
 		}

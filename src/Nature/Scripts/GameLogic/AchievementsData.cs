@@ -31,6 +31,7 @@ namespace Underline
 				XmlTextReader reader = new XmlTextReader(streamReader);
 				reader.XmlResolver = null;
 				
+				try{
 				while ( reader.Read() ){
 					if (reader.NodeType == XmlNodeType.Element){
 						switch(reader.Name){
@@ -124,10 +125,11 @@ namespace Underline
 						}
 					}
 				}
-				
+				}finally{
 				reader.Close();
 				streamReader.Close();
 				streamReader.Dispose();
+				}
 			}else if(File.Exists("/Documents/AchievementsTemp.xml")){
 				File.Move("/Documents/AchievementsTemp.xml", "/Documents/Achievements.xml");
 				Load();
@@ -179,7 +181,7 @@ namespace Underline
 					sw.Flush();
 				}
 					
-				using(System.IO.StreamWriter file = new System.IO.StreamWriter("/Documents/AchievementsTemp.xml", true)) 
+				using(System.IO.StreamWriter file = new System.IO.StreamWriter("/Documents/AchievementsTemp.xml", false)) 
 				{
 					file.Write(sb.ToString());
 				}

@@ -30,7 +30,8 @@ namespace Underline
 		public void Dispose()
 		{
 			letterTile.Cleanup();
-			tileEffect.Cleanup();
+			if (tileEffect != null)
+				tileEffect.Cleanup();
 		}
 		
 		/// <summary>

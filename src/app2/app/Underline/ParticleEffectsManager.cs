@@ -89,8 +89,11 @@ namespace Underline
 		public override void OnExit ()
 		{
 			Particles.Clear ();
+			ActiveParticles = 0;
 			ParticleDotTexture.Dispose ();
             ShaderProgram.Dispose();
+			imm_quads.Dispose();
+			base.OnExit();
 		}
 		
 		public void Tick(float dt)
@@ -356,6 +359,8 @@ namespace Underline
 			p.time = 0;
 			p.lifetime = 1.5f;
 			p.size = Vector2.One * 12 * scale_multiplier;
+			p.startColor = p.endColor = color;
+			p.startScale = p.endScale = p.size.X;
 			p.size_delta = new Vector2 (-0.75f, -0.75f);
 			p.gravity = 0.75f;
 			
@@ -376,6 +381,8 @@ namespace Underline
 			p.time = 0;
 			p.lifetime = 1.0f;
 			p.size = Vector2.One * 8 * scale_multiplier;
+			p.startColor = p.endColor = color;
+			p.startScale = p.endScale = p.size.X;
 			p.size_delta = new Vector2 (-0.1f, -0.1f);
 			p.gravity = -0.025f;
 			

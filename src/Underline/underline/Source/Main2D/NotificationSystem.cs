@@ -210,7 +210,7 @@ namespace Underline
 			{
 				displayedTime += elapsedTime;
 				
-				if (displayedTime >= 2000.0f)
+				if (displayedTime >= 2000.0f && displayedTime - elapsedTime < 2000.0f)
 				{
 					SlideOutEffect.CreateAndStart(this, 400.0f, FourWayDirection.Up, SlideOutEffectInterpolator.Linear);
 				}
@@ -219,6 +219,8 @@ namespace Underline
 				{					
 					// Remove notification from the scene
 					RemoveChild(notificationMessage);
+					if (notificationHeader != null)
+						RemoveChild(notificationHeader);
 					RemoveChild(notificationIcon);
 					RemoveChild(notificationBackground);
 					Visible = false;

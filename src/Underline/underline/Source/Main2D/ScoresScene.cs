@@ -217,7 +217,7 @@ namespace Underline
 			CrossFadeTransition transition = new CrossFadeTransition(200.0f, CrossFadeTransitionInterpolator.EaseOutQuad);
 			
 			
-			UISystem.SetScene(tempMainMenuScene);
+			UISystem.SetScene(tempMainMenuScene, transition);
 		}
 		
 		// Called to create the scores screen's UI components

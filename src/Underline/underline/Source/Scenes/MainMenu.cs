@@ -286,7 +286,7 @@ namespace Underline
 			GameSelectScene scene = new GameSelectScene();
 			CrossFadeTransition transition = new CrossFadeTransition(200.00f, CrossFadeTransitionInterpolator.EaseOut);
         	transition.NextSceneFront = false;
-			UISystem.SetScene(scene);
+			UISystem.SetScene(scene, transition);
 			
 		}
 	}
