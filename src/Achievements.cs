@@ -212,7 +212,7 @@ namespace Underline
 		
 		private void InitializeWidget()
 		{
-			InitializeWidget(LayoutOrientation.Landscape);
+			InitializeWidget(LayoutOrientation.Horizontal);
 		}
 		
 		// Returns an achievement's graphic, depending on it's unlocked status //
@@ -776,11 +776,11 @@ namespace Underline
 		public void SetWidgetLayout(LayoutOrientation orientation)
 		{
 			switch(orientation) {
-			case LayoutOrientation.Portrait:
+			case LayoutOrientation.Vertical:
 				DesignWidth = 544f;
 				DesignHeight = 960f;
 				break;
-			case LayoutOrientation.Landscape:
+			case LayoutOrientation.Horizontal:
 				DesignWidth = 960f;
 				DesignHeight = 544f;
 				break;

@@ -65,7 +65,7 @@ namespace Underline
 			{
 				this.winnerTitle.Image = new ImageAsset("/Application/assets/UI/GameOver/player-2-wins.png");
 			}
-			this.winnerTitle.PivotType = PivotType.Center;
+			this.winnerTitle.PivotType = PivotType.MiddleCenter;
 			this.winnerTitle.SetPosition(480f, 80f);
 			this.winnerTitle.SetSize(543f, 105f);
 			this.winnerTitle.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -83,7 +83,7 @@ namespace Underline
 				BackgroundDisabledImage = null,
 				BackgroundNinePatchMargin = new NinePatchMargin(0,0,0,0)
 			};
-			this.PlayAgainBtn.PivotType = PivotType.Center;
+			this.PlayAgainBtn.PivotType = PivotType.MiddleCenter;
 			this.PlayAgainBtn.SetPosition(859f, 105f);
 			this.PlayAgainBtn.SetSize(122f, 108f);
 			this.PlayAgainBtn.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -96,7 +96,7 @@ namespace Underline
 				BackgroundDisabledImage = null,
 				BackgroundNinePatchMargin = new NinePatchMargin(0,0,0,0)
 			};
-			this.BackToMenuBtn.PivotType = PivotType.Center;
+			this.BackToMenuBtn.PivotType = PivotType.MiddleCenter;
 			this.BackToMenuBtn.SetPosition(99f, 103f);
 			this.BackToMenuBtn.SetSize(102f, 102f);
 			this.BackToMenuBtn.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -107,7 +107,7 @@ namespace Underline
 			UIFont font26 = new UIFont("/Application/assets/OpenSans-Regular.ttf", 26, FontStyle.Regular);
 			
 			this.timeLeftP1Label = new global::Sce.PlayStation.HighLevel.UI.Label();
-			this.timeLeftP1Label.PivotType = PivotType.Center;
+			this.timeLeftP1Label.PivotType = PivotType.MiddleCenter;
 			this.timeLeftP1Label.SetPosition(475, 440f);
 			this.timeLeftP1Label.SetSize(200f,60f);
 			this.timeLeftP1Label.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -116,7 +116,7 @@ namespace Underline
 			this.timeLeftP1Label.Text = "";
 			
 			this.scoreP1Label = new global::Sce.PlayStation.HighLevel.UI.Label();
-			this.scoreP1Label.PivotType = PivotType.Center;
+			this.scoreP1Label.PivotType = PivotType.MiddleCenter;
 			this.scoreP1Label.SetPosition(475, 355f);
 			this.scoreP1Label.SetSize(200f,60f);
 			this.scoreP1Label.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -125,7 +125,7 @@ namespace Underline
 			this.scoreP1Label.Text = "";	
 			
 			this.longestWordP1Label = new global::Sce.PlayStation.HighLevel.UI.Label();
-			this.longestWordP1Label.PivotType = PivotType.Center;
+			this.longestWordP1Label.PivotType = PivotType.MiddleCenter;
 			this.longestWordP1Label.SetPosition(475, 265f);
 			this.longestWordP1Label.SetSize(200f,60f);
 			this.longestWordP1Label.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -135,7 +135,7 @@ namespace Underline
 			
 			
 			this.timeLeftP2Label = new global::Sce.PlayStation.HighLevel.UI.Label();
-			this.timeLeftP2Label.PivotType = PivotType.Center;
+			this.timeLeftP2Label.PivotType = PivotType.MiddleCenter;
 			this.timeLeftP2Label.SetPosition(710, 440f);
 			this.timeLeftP2Label.SetSize(200f,60f);
 			this.timeLeftP2Label.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -144,7 +144,7 @@ namespace Underline
 			this.timeLeftP2Label.Text = "";
 			
 			this.scoreP2Label = new global::Sce.PlayStation.HighLevel.UI.Label();
-			this.scoreP2Label.PivotType = PivotType.Center;
+			this.scoreP2Label.PivotType = PivotType.MiddleCenter;
 			this.scoreP2Label.SetPosition(710, 355f);
 			this.scoreP2Label.SetSize(200f,60f);
 			this.scoreP2Label.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;
@@ -153,7 +153,7 @@ namespace Underline
 			this.scoreP2Label.Text = "";	
 			
 			this.longestWordP2Label = new global::Sce.PlayStation.HighLevel.UI.Label();
-			this.longestWordP2Label.PivotType = PivotType.Center;
+			this.longestWordP2Label.PivotType = PivotType.MiddleCenter;
 			this.longestWordP2Label.SetPosition(710, 265f);
 			this.longestWordP2Label.SetSize(200f,60f);
 			this.longestWordP2Label.Anchors = global::Sce.PlayStation.HighLevel.UI.Anchors.None;

@@ -80,7 +80,7 @@ namespace Underline
 			
 			this.ShowEffect = new SlideInEffect()
 			{
-				MoveDirection = FourWayDirection.TopToBottom
+				MoveDirection = FourWayDirection.Down
 			};
 			
 			
@@ -777,7 +777,7 @@ namespace Underline
 		public void DisplayError(string errorMessage)
 		{
 			Dialog infoPopup = new InfoPopup(errorMessage,false,null);
-			infoPopup.ShowEffect = new SlideInEffect(infoPopup, 400f, FourWayDirection.LeftToRight,SlideInEffectInterpolator.EaseOut);
+			infoPopup.ShowEffect = new SlideInEffect(infoPopup, 400f, FourWayDirection.Right,SlideInEffectInterpolator.EaseOut);
 			infoPopup.HideEffect = new TiltDropEffect();
 			infoPopup.Show();
 	

@@ -9,7 +9,6 @@ using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.HighLevel.UI;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using Sce.PlayStation.HighLevel.GameEngine2D.Collision;
 
 namespace Underline
 {

@@ -140,13 +140,13 @@ namespace Underline
 		
 		private void InitializeWidget()
 		{
-			InitializeWidget(Sce.PlayStation.HighLevel.UI.LayoutOrientation.Landscape);
+			InitializeWidget(Sce.PlayStation.HighLevel.UI.LayoutOrientation.Horizontal);
 		}
 		
 		private void HandleRestartGameBtnButtonAction (object sender, TouchEventArgs e)
 		{
 			Dialog popup = new InfoPopup("Are you sure you want to restart the game?\n\nAll progress will be lost from the current game.", true, HandleRestartAction);
-			popup.ShowEffect = new SlideInEffect(popup, 400, FourWayDirection.Bottom, SlideInEffectInterpolator.EaseOutExponential);
+			popup.ShowEffect = new SlideInEffect(popup, 400, FourWayDirection.Down, SlideInEffectInterpolator.EaseOutExponential);
 			popup.HideEffect = new TiltDropEffect();
 			popup.Show();
 		}
@@ -180,7 +180,7 @@ namespace Underline
 		private void HandleReturnToMenuBtnButtonAction(object sender, TouchEventArgs e)
 		{
 			Dialog popup = new InfoPopup("Are you sure you want to return to the main menu?\n\nAll progress will be lost from the current game.", true, HandleReturnToMenuAction);
-			popup.ShowEffect = new SlideInEffect(popup, 400, FourWayDirection.Bottom, SlideInEffectInterpolator.EaseOutExponential);
+			popup.ShowEffect = new SlideInEffect(popup, 400, FourWayDirection.Down, SlideInEffectInterpolator.EaseOutExponential);
 			popup.HideEffect = new TiltDropEffect();
 			popup.Show();
 		}
@@ -207,12 +207,12 @@ namespace Underline
 			// Determine scene design width/height depending on orientation
 			switch (orientation)
 			{
-				case Sce.PlayStation.HighLevel.UI.LayoutOrientation.Portrait:
+				case Sce.PlayStation.HighLevel.UI.LayoutOrientation.Vertical:
 					// Portrait orientation
 					this.DesignWidth = 544;
 					this.DesignHeight = 960;
 					break;
-				case Sce.PlayStation.HighLevel.UI.LayoutOrientation.Landscape:
+				case Sce.PlayStation.HighLevel.UI.LayoutOrientation.Horizontal:
 				default:
 					// Landscape orientation
 					this.DesignWidth = 960;

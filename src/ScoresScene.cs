@@ -28,7 +28,7 @@ namespace Underline
 		/// Constructor of the local scores screen
 		/// </summary>
 		/// <param name="endOfGame">
-		/// A <see cref="System.Bool"/>
+		/// A <see cref="System.Boolean"/>
 		/// </param>
 		public ScoresScene(bool endOfGame)
 		{

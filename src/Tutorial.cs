@@ -56,7 +56,7 @@ namespace Underline
 			returnToMenuBtn = new Button();
 			returnToMenuBtn.Name = "returnToMenuBtn";
 			returnToMenuBtn.IconImage = null;
-			returnToMenuBtn.Style = ButtonStyle.CustomImage;
+			returnToMenuBtn.Style = ButtonStyle.Custom;
 			returnToMenuBtn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Achievements/btn-mainmenu-notext-off.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Achievements/btn-mainmenu-notext-on.png"),
@@ -72,7 +72,7 @@ namespace Underline
 			playBtn = new Button();
 			playBtn.Name = "PlayBtn";
 			playBtn.IconImage = null;
-			playBtn.Style = ButtonStyle.CustomImage;
+			playBtn.Style = ButtonStyle.Custom;
 			playBtn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-play.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-play-on.png"),
@@ -88,7 +88,7 @@ namespace Underline
 			nextBtn = new Button();
 			nextBtn.Name = "nextBtn";
 			nextBtn.IconImage = null;
-			nextBtn.Style = ButtonStyle.CustomImage;
+			nextBtn.Style = ButtonStyle.Custom;
 			nextBtn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-next.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-next-on.png"),
@@ -104,7 +104,7 @@ namespace Underline
 			prevBtn = new Button();
 			prevBtn.Name = "prevBtn";
 			prevBtn.IconImage = null;
-			prevBtn.Style = ButtonStyle.CustomImage;
+			prevBtn.Style = ButtonStyle.Custom;
 			prevBtn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-prev.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-prev-on.png"),
@@ -127,7 +127,7 @@ namespace Underline
 			tutorial1Btn = new Button();
 			tutorial1Btn.Name = "tutorial1Btn";
 			tutorial1Btn.IconImage = null;
-			tutorial1Btn.Style = ButtonStyle.CustomImage;
+			tutorial1Btn.Style = ButtonStyle.Custom;
 			tutorial1Btn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab1.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab1-on.png"),
@@ -143,7 +143,7 @@ namespace Underline
 			tutorial2Btn = new Button();
 			tutorial2Btn.Name = "tutorial2Btn";
 			tutorial2Btn.IconImage = null;
-			tutorial2Btn.Style = ButtonStyle.CustomImage;
+			tutorial2Btn.Style = ButtonStyle.Custom;
 			tutorial2Btn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab2.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab2-on.png"),
@@ -159,7 +159,7 @@ namespace Underline
 			tutorial3Btn = new Button();
 			tutorial3Btn.Name = "tutorial3Btn";
 			tutorial3Btn.IconImage = null;
-			tutorial3Btn.Style = ButtonStyle.CustomImage;
+			tutorial3Btn.Style = ButtonStyle.Custom;
 			tutorial3Btn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab3.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab3-on.png"),
@@ -175,7 +175,7 @@ namespace Underline
 			tutorial4Btn = new Button();
 			tutorial4Btn.Name = "tutorial4Btn";
 			tutorial4Btn.IconImage = null;
-			tutorial4Btn.Style = ButtonStyle.CustomImage;
+			tutorial4Btn.Style = ButtonStyle.Custom;
 			tutorial4Btn.CustomImage = new CustomButtonImageSettings() {
 				BackgroundNormalImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab4.png"),
 				BackgroundPressedImage = new ImageAsset("/Application/assets/UI/Tutorial/tutorial-tab4-on.png"),

@@ -74,13 +74,3 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D.Base
 		public void Dispose() { }
 	}
 }
-
-namespace Sce.PlayStation.HighLevel.GameEngine2D.Components
-{
-	internal static class Namespace { }
-}
-
-namespace Sce.PlayStation.HighLevel.GameEngine2D.Collision
-{
-	internal static class Namespace { }
-}

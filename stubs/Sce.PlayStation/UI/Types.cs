@@ -5,12 +5,12 @@ using Sce.PlayStation.Core.Imaging;
 
 namespace Sce.PlayStation.HighLevel.UI
 {
-	public enum PivotType { TopLeft, TopCenter, MiddleLeft, MiddleCenter, Center }
+	public enum PivotType { TopLeft, TopCenter, MiddleLeft, MiddleCenter }
 	public enum Anchors { None }
-	public enum ButtonStyle { Custom, CustomImage }
+	public enum ButtonStyle { Custom }
 	public enum DialogBackgroundStyle { Custom }
-	public enum LayoutOrientation { Horizontal, Vertical, Landscape, Portrait }
-	public enum FourWayDirection { Up, Down, Left, Bottom, TopToBottom, LeftToRight }
+	public enum LayoutOrientation { Horizontal, Vertical }
+	public enum FourWayDirection { Up, Down, Left, Right }
 	public enum SlideInEffectInterpolator { EaseOut, EaseOutExponential, EaseOutQuad, Elastic }
 	public enum SlideOutEffectInterpolator { Linear }
 	public enum CrossFadeTransitionInterpolator { EaseOut, EaseOutQuad, SineIn, Smooth }

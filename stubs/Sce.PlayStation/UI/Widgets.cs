@@ -104,8 +104,7 @@ namespace Sce.PlayStation.HighLevel.UI
 			{
 				case PivotType.TopCenter: return horizontal ? 0.5f : 0f;
 				case PivotType.MiddleLeft: return horizontal ? 0f : 0.5f;
-				case PivotType.MiddleCenter:
-				case PivotType.Center: return 0.5f;
+				case PivotType.MiddleCenter: return 0.5f;
 				default: return 0f;
 			}
 		}
