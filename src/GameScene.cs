@@ -359,14 +359,14 @@ namespace Underline
 		
 			gameBoard = new LetterNode[8, 9];
 		
-			for (int x = 0; x < 9; x ++)
+			for (int y = 0; y < 9; y ++)
 			{
-				for(int y = 0; y < 8; y++)
+				for(int x = 0; x < 8; x++)
 				{
-					gameBoard[y, x] = new LetterNode();
-					gameBoard[y, x].position = new Vector2(xBoardOffset + xOffset, yBoardOffset + yOffset);
-					gameBoard[y, x].tileUsed = false;
-					gameBoard[y, x].letterNodeType = LetterNodeType.kDefaultTile;
+					gameBoard[x, y] = new LetterNode();
+					gameBoard[x, y].position = new Vector2(xBoardOffset + xOffset, yBoardOffset + yOffset);
+					gameBoard[x, y].tileUsed = false;
+					gameBoard[x, y].letterNodeType = LetterNodeType.kDefaultTile;
 				
 					xOffset += 65;
 				}
@@ -733,7 +733,7 @@ namespace Underline
 			Instance.gameState = GameState.Paused;
 			Instance.bgmPlayer.Pause();
 
-			UISystem.SetScene((Sce.PlayStation.HighLevel.UI.Scene)new PassNPlayNextTurnScene());
+			UISystem.SetScene(new PassNPlayNextTurnScene());
 
 			//Unschedule timer
 			while(Instance.GetActionByTag(9999) != null)
@@ -765,23 +765,23 @@ namespace Underline
 		
 			List<int> possibleSpawnPositions = new List<int>();
 	
-			int y = 0;
 			int x = 0;
+			int y = 0;
 			
-			for(y = 0; y < 8; y++)
+			for(x = 0; x < 8; x++)
 			{
-				for(x = 0; x < 8; x++) 
+				for(y = 0; y < 8; y++) 
 				{
-					if(!gameBoard[y, x].tileUsed)
+					if(!gameBoard[x, y].tileUsed)
 					{
-						possibleSpawnPositions.Add(y);
+						possibleSpawnPositions.Add(x);
 					}
 				}
 			}
 		
-			for(y = 0; y < 8; y++)
+			for(x = 0; x < 8; x++)
 			{
-				possibleSpawnPositions.Add(y);
+				possibleSpawnPositions.Add(x);
 			}
 			
 			int spawnPosition = possibleSpawnPositions[Globals.random.Next(possibleSpawnPositions.Count)];
@@ -803,17 +803,12 @@ namespace Underline
 			}
 		
 			int numTilesUsed = 0;
-			int numRows = 0;
 
 			for(int y = 0; y < 8; y++)
 			{
 				if(gameBoard[column, y].tileUsed)
 				{
 					numTilesUsed++;
-					if(y > numRows)
-					{
-						numRows = y;
-					}
 				}
 			}
 		
@@ -876,7 +871,7 @@ namespace Underline
 				return;
 			}
 		
-			int letter = Globals.random.Next(bag.Count);
+			int bagIndex = Globals.random.Next(bag.Count);
 		
 			if(vowelBlast)
 			{
@@ -886,13 +881,13 @@ namespace Underline
 			}
 			else 
 			{
-				int chanceOfBonusSpawn = Globals.random.Next(3) + 2; //(2, 3, 4)
+				int multiplier = Globals.random.Next(3) + 2; //(2, 3, 4)
 				
 				if(spawnBonus)
 				{
 					gameBoard[column, i].letter = "?";
 
-					switch(chanceOfBonusSpawn)
+					switch(multiplier)
 					{
 						case 2:
 							gameBoard[column, i].letterNodeType = LetterNodeType.kMultiplier2x;
@@ -907,7 +902,7 @@ namespace Underline
 				}
 				else
 				{
-					gameBoard[column, i].letter = bag[letter];
+					gameBoard[column, i].letter = bag[bagIndex];
 					gameBoard[column, i].letterNodeType = LetterNodeType.kDefaultTile;
 				}
 			}
@@ -919,20 +914,19 @@ namespace Underline
 		
 			float distance = Utilities.GetDistanceBetweenPoints(newTile.Position, gameBoard[column, i].position);
 		
-			float speed = (float)(distance/325);
+			float duration = distance/325;
 
 			DelayTime delay = new DelayTime();
 			delay.Duration = Instance.delayTime;
-			DelayTime del = delay;
 
 			MoveTo move = new MoveTo(gameBoard[column, i].position, 1);
-			MoveTo move2 = new MoveTo(gameBoard[column, i].position, speed);
+			MoveTo move2 = new MoveTo(gameBoard[column, i].position, duration);
 
 			Sequence seq1 = new Sequence();
 
 			if(gameIntro && chosenGameMode != GameMode.Wordsearch)
 			{
-				seq1.Add(del);
+				seq1.Add(delay);
 				seq1.Add(move);
 			
 				if(spawnBonus)
@@ -979,7 +973,7 @@ namespace Underline
 				RunAction(seqGame);
 			}
 
-			bag.RemoveAt(letter);
+			bag.RemoveAt(bagIndex);
 		}
 		
 		public SpriteTile CreateNewLetterTile(string letter, LetterNodeType letterNodeType)
@@ -1144,55 +1138,51 @@ namespace Underline
 			{
 				if(gameState != GameState.Frozen && gameState != GameState.AnythingGoes)
 				{
-					float timerBarWidth = 0.0f;
+					float timerBarFraction = 0.0f;
 
 					if(chosenGameMode == GameMode.Classic)
 					{
-						timerBarWidth = (30.0f - timeSinceLastWord) / 30.0f;
+						timerBarFraction = (30.0f - timeSinceLastWord) / 30.0f;
 					}
 					else if(chosenGameMode == GameMode.TimeAttack)
 					{
-						timerBarWidth = timeLeft / 30.0f;
+						timerBarFraction = timeLeft / 30.0f;
 					}
 					else if(chosenGameMode == GameMode.Wordsearch)
 					{
-						timerBarWidth = timeLeft / 120.0f;
+						timerBarFraction = timeLeft / 120.0f;
 					}
 
-					if(timerBarWidth <= 0.0f)
+					if(timerBarFraction <= 0.0f)
 					{
-						timerBarWidth = 0.0f;
+						timerBarFraction = 0.0f;
 					}
 
-					float scaleX = timerRect.Width * timerBarWidth;
-
-					timerBar.Scale = new Vector2(1.0f, timerBarWidth);
-					timerBar.UV.S = new Vector2(1.0f, timerBarWidth);
+					timerBar.Scale = new Vector2(1.0f, timerBarFraction);
+					timerBar.UV.S = new Vector2(1.0f, timerBarFraction);
 				}
 			}
 			else if(chosenGameMode == GameMode.PassNPlay)
 			{
 
-				float timerBarWidth = 0.0f;
+				float timerBarFraction = 0.0f;
 
 				if(passNPlayState == PassNPlayState.player1Turn)
 				{
-					timerBarWidth = player1TimeLeft / 30.0f;
+					timerBarFraction = player1TimeLeft / 30.0f;
 				}
 				else if(passNPlayState == PassNPlayState.player2Turn)
 				{
-					timerBarWidth = player2TimeLeft / 30.0f;
+					timerBarFraction = player2TimeLeft / 30.0f;
 				}
 
-				if(timerBarWidth <= 0.0f)
+				if(timerBarFraction <= 0.0f)
 				{
-					timerBarWidth = 0.0f;
+					timerBarFraction = 0.0f;
 				}
 
-				float scaleX = timerRect.Width * timerBarWidth;
-
-				timerBar.Scale = new Vector2(1.0f, timerBarWidth);
-				timerBar.UV.S = new Vector2(1.0f, timerBarWidth);
+				timerBar.Scale = new Vector2(1.0f, timerBarFraction);
+				timerBar.UV.S = new Vector2(1.0f, timerBarFraction);
 			}
 
 			if(chosenGameMode == GameMode.Classic && timeSinceLastWord >= 30.0f || chosenGameMode == GameMode.TimeAttack && timeLeft <= 0.0f || chosenGameMode == GameMode.Wordsearch && timeLeft <= 0.0f
@@ -2133,14 +2123,14 @@ namespace Underline
 		public void UpdateLetterGrid(float dt)
 		{
 			int numTilesUsed = 0;
-			int numRowsWithTwoOrFewerTilesUsed = 0;
-			int numRowsWithOneOrFewerTilesUsed = 0;
-			int numTilesInRow = 0; 
+			int numColumnsWithTwoOrFewerTilesUsed = 0;
+			int numColumnsWithOneOrFewerTilesUsed = 0;
+			int numTilesInColumn = 0; 
 		
 			//Transfer tiles around in 2d tile array, then loop through gameBoard adding letterTiles to "tiles" batch object
 			for(int i = 0; i < 8; i++)
 			{
-				numTilesInRow = 0;
+				numTilesInColumn = 0;
 				
 				for(int j = 0; j < 8; j++) 
 				{
@@ -2172,9 +2162,9 @@ namespace Underline
 								
 								float distance = Utilities.GetDistanceBetweenPoints(newTile.Position, gameBoard[i, j].position);
 		
-								float speed = (float)(distance/325);
+								float duration = distance/325;
 		
-								MoveTo move = new MoveTo(gameBoard[i, j].position, speed);
+								MoveTo move = new MoveTo(gameBoard[i, j].position, duration);
 								Sequence seq = new Sequence();
 								seq.Add(move);
 							
@@ -2201,7 +2191,7 @@ namespace Underline
 								
 								k = 8;
 								numTilesUsed++;
-								numTilesInRow++;
+								numTilesInColumn++;
 							}
 						
 						}
@@ -2209,39 +2199,39 @@ namespace Underline
 					else
 					{
 						numTilesUsed++;
-						numTilesInRow++;
+						numTilesInColumn++;
 					}
 				}
 			
-				if(numTilesInRow <= 2)
+				if(numTilesInColumn <= 2)
 				{
-					numRowsWithTwoOrFewerTilesUsed++;
+					numColumnsWithTwoOrFewerTilesUsed++;
 				}
-				if(numTilesInRow <= 1)
+				if(numTilesInColumn <= 1)
 				{
-					numRowsWithOneOrFewerTilesUsed++;
+					numColumnsWithOneOrFewerTilesUsed++;
 				}
 			}
 		
 			if(chosenGameMode == GameMode.Classic || chosenGameMode == GameMode.TimeAttack || chosenGameMode == GameMode.PassNPlay)
 			{
-				bool rowUsed = false;
+				bool topRowUsed = false;
 				for(int i = 0; i < 8; i++)
 				{
 					if(gameBoard[i, 7].tileUsed)
 					{
-						rowUsed = true;
+						topRowUsed = true;
 					}
 				}
 				
-				displayWarningForHighColumn = rowUsed;
+				displayWarningForHighColumn = topRowUsed;
 			}
 		
 			if(gameState != GameState.GameOver)
 			{
 				if(chosenGameMode == GameMode.Classic || chosenGameMode == GameMode.TimeAttack || chosenGameMode == GameMode.PassNPlay) 
 				{
-					if(numTilesUsed <= 16 || numRowsWithTwoOrFewerTilesUsed >= 4 || numRowsWithOneOrFewerTilesUsed >= 3) //Spawn new wave of letters
+					if(numTilesUsed <= 16 || numColumnsWithTwoOrFewerTilesUsed >= 4 || numColumnsWithOneOrFewerTilesUsed >= 3) //Spawn new wave of letters
 					{
 						timeSinceLastWord = 0.0f;
 						Unschedule(SpawnLetters);
@@ -3201,9 +3191,6 @@ namespace Underline
 				Vector2 normalisedTouchPos = IsTouch ? new Vector2(AppMain.touchData[0].X * 2.0f, AppMain.touchData[0].Y * -2.0f) : new Vector2(0.0f, 0.0f);
 				Vector2 touchPos = Camera.NormalizedToWorld(normalisedTouchPos);
 			
-				Vector2 Diff = TouchStart - touchPos;
-				float Dist = Utilities.SafeLength(Diff);
-
 				if(IsTouch && !WasTouch) {
 					TouchStart = touchPos;
 					
@@ -3264,7 +3251,7 @@ namespace Underline
 			float radians = 0.0f;
 			float rotationSpeed = 0.03183099f;
 
-			radians = (float)0.0174532924 * angle;
+			radians = 0.0174532924f * angle;
 
 			arrow.Rotation = new Vector2(FMath.Cos(radians), FMath.Sin(radians));
 			arrow.Position = gameBoard[start.X, start.Y].position;
@@ -3277,7 +3264,7 @@ namespace Underline
 				target = hintWord.letters[i];
 				
 				angle = Utilities.FindAngle(gameBoard[target.X, target.Y].position, gameBoard[orig.X, orig.Y].position);
-				radians = (float)0.0174532924 * angle;
+				radians = 0.0174532924f * angle;
 				float duration = FMath.Abs(radians * rotationSpeed);
 				
 				seqAuto.Add(new RotateTo(new Vector2(FMath.Cos(radians), FMath.Sin(radians)), duration));
@@ -3287,7 +3274,7 @@ namespace Underline
 			seqAuto.Add(new DelayTime(0.4f));
 			seqAuto.Add(new TintTo(new Vector4(1, 1, 1, 0), 0.01f));
 			
-			radians = (float)0.0174532924 * origAngle;
+			radians = 0.0174532924f * origAngle;
 			seqAuto.Add(new RotateTo(new Vector2(FMath.Cos(radians), FMath.Sin(radians)), 0.2f));
 			seqAuto.Add(new MoveTo(gameBoard[start.X, start.Y].position, 0.3f));
 			seqAuto.Add(new TintTo(new Vector4(1, 1, 1, 1), 0.01f));
@@ -3333,7 +3320,6 @@ namespace Underline
 			
 			if(!Globals.trieList.Find(checking)) 
 			{
-			    checking.Remove(checking.Length - 1, 1);
 				checkedDict.Remove("" + x + "," + y);
 				currWordPositions.RemoveAt(currWordPositions.Count - 1);
 				
@@ -3391,7 +3377,6 @@ namespace Underline
 			}
 			
 			checkedDict.Remove("" + x + "," + y);
-			checking.Remove(checking.Length - 1, 1);
 			currWordPositions.RemoveAt(currWordPositions.Count - 1);
 		}
 	
@@ -3535,17 +3520,13 @@ namespace Underline
 						
 						float distance = Utilities.GetDistanceBetweenPoints(gameBoard[x, y].letterTile.Position, gameBoard[x, y].position);
 						
-						float speed = (float)(distance/325);
+						float duration = distance/325;
 						
-						MoveTo move = new MoveTo(gameBoard[x, y].position, speed);
-						ScaleTo scale2 = new ScaleTo(new Vector2(1.0f, 1.0f), 0.25f);
-						Sequence seq = new Sequence();
-						
-						seq.Add(move);
-						seq.Add(scale2);
+						MoveTo move = new MoveTo(gameBoard[x, y].position, duration);
+						ScaleTo scale = new ScaleTo(new Vector2(1.0f, 1.0f), 0.25f);
 					
 						gameBoard[x, y].letterTile.RunAction(move);
-						gameBoard[x, y].letterTile.RunAction(scale2);
+						gameBoard[x, y].letterTile.RunAction(scale);
 					
 						tiles.AddChild(gameBoard[x, y].letterTile);
 					}
@@ -3600,14 +3581,10 @@ namespace Underline
 											
 						float distance = Utilities.GetDistanceBetweenPoints(gameBoard[x, y].letterTile.Position, gameBoard[x, y].position);
 					
-						lastDuration = (float)(distance/325);
+						lastDuration = distance/325;
 						
 						MoveTo move = new MoveTo(gameBoard[x, y].position, lastDuration);
 						ScaleTo scale = new ScaleTo(new Vector2(0.0f, 1.0f), 0.25f);
-						
-						Sequence spawnSeq2 = new Sequence();
-						spawnSeq2.Add(move);
-						spawnSeq2.Add(scale);
 					
 						gameBoard[x, y].letterTile.RunAction(move);
 						gameBoard[x, y].letterTile.RunAction(scale);

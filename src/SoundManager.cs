@@ -9,12 +9,12 @@ namespace Underline
 {
 	public class SoundManager : Node 
 	{
-	    public Dictionary <string, Sound> soundManager;
+	    public Dictionary <string, Sound> sounds;
 		private List <SoundPlayer> playList;
 
 		public SoundManager () 
 		{
-			soundManager = new Dictionary <string, Sound> ();
+			sounds = new Dictionary <string, Sound> ();
 			playList = new List <SoundPlayer> ();
 
 			Scheduler.Instance.Schedule (this, Tick, 1.0f, false, 0);
@@ -30,11 +30,11 @@ namespace Underline
 			playList.Clear ();
 
 
-			foreach(KeyValuePair <string, Sound> element in soundManager)
+			foreach(KeyValuePair <string, Sound> element in sounds)
 			{
-				soundManager [element.Key].Dispose ();
+				element.Value.Dispose ();
 			}
-			soundManager.Clear ();
+			sounds.Clear ();
 
 
 		}
@@ -42,12 +42,12 @@ namespace Underline
 		public void AddSound (string filename)
 		{
 
-			soundManager.Add(filename, new Sound("/Application/assets/Sounds/" + filename));
+			sounds.Add(filename, new Sound("/Application/assets/Sounds/" + filename));
 		}
 		public void PlaySound (string filename)
 		{
 			if (Globals.gameSettings.SfxVolume > 0f) {
-				playList.Add (soundManager [filename].CreatePlayer ());
+				playList.Add (sounds [filename].CreatePlayer ());
 				playList [playList.Count - 1].Volume = Globals.gameSettings.SfxVolume;
 				playList [playList.Count - 1].Play ();
 			}
