@@ -67,8 +67,8 @@ namespace Underline
 			float pixelDensity;
 			float inchWidth = graphics.Screen.Width / SystemParameters.DisplayDpiX;
 			float inchHeight = graphics.Screen.Height / SystemParameters.DisplayDpiY;
-			float diagInch = inchWidth * inchWidth + inchHeight * inchHeight;
-			if ( diagInch < 36.0f )
+			float diagInchSquared = inchWidth * inchWidth + inchHeight * inchHeight;
+			if ( diagInchSquared < 36.0f )
 			{
 				if (SystemParameters.DisplayDpiX < 300.0f)
 				{

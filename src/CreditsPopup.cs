@@ -28,8 +28,8 @@ public class CreditsPopup : Dialog
 {
 		InitializeWidget();
 		
-		var GeneratedSoundEffectAssetName = new Sound("/Application/assets/Sounds/button-click.wav");
-		sound = GeneratedSoundEffectAssetName.CreatePlayer();
+		var clickSound = new Sound("/Application/assets/Sounds/button-click.wav");
+		sound = clickSound.CreatePlayer();
 		sound.Volume = Globals.gameSettings.SfxVolume;
 		
 		
@@ -187,12 +187,12 @@ public class CreditsPopup : Dialog
 	this.CloseBtn.Anchors = Sce.PlayStation.HighLevel.UI.Anchors.None;
 	this.CloseBtn.Visible = true;
 	
-	this.CloseBtn.ButtonAction += new EventHandler<Sce.PlayStation.HighLevel.UI.TouchEventArgs>(this.HandleNoButtonButtonAction);
+	this.CloseBtn.ButtonAction += new EventHandler<Sce.PlayStation.HighLevel.UI.TouchEventArgs>(this.HandleCloseBtnButtonAction);
 	
 	
 	}
 	
-	void HandleNoButtonButtonAction (object sender, Sce.PlayStation.HighLevel.UI.TouchEventArgs e)
+	void HandleCloseBtnButtonAction (object sender, Sce.PlayStation.HighLevel.UI.TouchEventArgs e)
 	{
 		sound.Play();
 		Hide();

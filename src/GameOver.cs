@@ -240,7 +240,7 @@ namespace Underline
 			lifelineTarget.Anchors = Sce.PlayStation.HighLevel.UI.Anchors.None;
 			lifelineTarget.Font = lifelineFont;
 			lifelineTarget.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
-			lifelineTarget.Text = (LIFELINEUNLOCKTARGET).ToString();
+			lifelineTarget.Text = LIFELINEUNLOCKTARGET.ToString();
 			#endregion
 			#region timePlayedLabel
 			timePlayedLabel = new Sce.PlayStation.HighLevel.UI.Label();
@@ -325,7 +325,7 @@ namespace Underline
 			{
 				if (Globals.gameSettings.LifelineUnlockTotal >= LIFELINEUNLOCKTARGET)
 				{
-					Globals.gameSettings.LifelineUnlockTotal -= 80000;
+					Globals.gameSettings.LifelineUnlockTotal -= (int)LIFELINEUNLOCKTARGET;
 					Globals.gameSettings.Lifelines += 1;
 					Globals.notificationSystem.CreateNotification("lifeline-notification-on.png", "Lifeline Unlocked!", new Vector2(480, 0));
 				}

@@ -284,12 +284,10 @@ namespace Underline
 		
 		private void onShowing(object sender, EventArgs e)
 		{
-			LayoutOrientation orientation = this._currentLayoutOrientation;
 		}
 
 		private void onShown(object sender, EventArgs e)
 		{
-			LayoutOrientation orientation = this._currentLayoutOrientation;
 		}
 	}
 }

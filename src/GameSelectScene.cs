@@ -122,7 +122,7 @@ namespace Underline
 			Classic.SetSize (152f, 171f);
 			Classic.Anchors = Anchors.None;
 			Classic.Visible = true;
-			UIFont ClassicFont = new UIFont ("/Application/assets/OpenSans-Regular.ttf", 24, Sce.PlayStation.Core.Imaging.FontStyle.Regular);
+			UIFont descriptionFont = new UIFont ("/Application/assets/OpenSans-Regular.ttf", 24, Sce.PlayStation.Core.Imaging.FontStyle.Regular);
 			ClassicText = new Label ();
 			ClassicText.Name = "ClassicText";
 			ClassicText.PivotType = PivotType.MiddleCenter;
@@ -131,7 +131,7 @@ namespace Underline
 			ClassicText.LineGap = 0.5f;
 			ClassicText.SetSize (180f, 200f);
 			ClassicText.Anchors = Anchors.None;
-			ClassicText.Font = ClassicFont;
+			ClassicText.Font = descriptionFont;
 			ClassicText.TextColor = new UIColor (0.5f, 0.5f, 0.5f, 1);
 			ClassicText.HorizontalAlignment = HorizontalAlignment.Center;
 			ClassicText.Text = "See how big a score you can get, making sure the tiles stay below the top of the screen.";
@@ -159,7 +159,7 @@ namespace Underline
 			TimeAttackText.LineGap = 0.5f;
 			TimeAttackText.SetSize (180f, 200f);
 			TimeAttackText.Anchors = Anchors.None;
-			TimeAttackText.Font = ClassicFont;
+			TimeAttackText.Font = descriptionFont;
 			TimeAttackText.TextColor = new UIColor (0.5f, 0.5f, 0.5f, 1);
 			TimeAttackText.HorizontalAlignment = HorizontalAlignment.Center;
 			TimeAttackText.Text = "Similar to classic mode but the clock is always ticking, the longer the word the more seconds you put back on the clock.";
@@ -186,7 +186,7 @@ namespace Underline
 			WordsearchText.LineGap = 0.5f;
 			WordsearchText.SetSize (180f, 200f);
 			WordsearchText.Anchors = Anchors.None;
-			WordsearchText.Font = ClassicFont;
+			WordsearchText.Font = descriptionFont;
 			WordsearchText.TextColor = new UIColor (0.5f, 0.5f, 0.5f, 1);
 			WordsearchText.HorizontalAlignment = HorizontalAlignment.Center;
 			WordsearchText.Text = "You have 2 minutes to find as many words as you can in a full grid of letters, everytime you find a word new letters will be added.";
@@ -215,7 +215,7 @@ namespace Underline
 			PassNPlayText.LineGap = 0.5f;
 			PassNPlayText.SetSize (180f, 200f);
 			PassNPlayText.Anchors = Anchors.None;
-			PassNPlayText.Font = ClassicFont;
+			PassNPlayText.Font = descriptionFont;
 			PassNPlayText.TextColor = new UIColor (0.5f, 0.5f, 0.5f, 1);
 			PassNPlayText.HorizontalAlignment = HorizontalAlignment.Center;
 			PassNPlayText.Text = "Challenge a friend to a game of Time Attack and see who runs out of time first.";
@@ -241,8 +241,8 @@ namespace Underline
 		{
 			sound.Play();
 			Globals.currentGameMode = GameMode.PassNPlay;
-			Loading WeaponScene = new Loading();
-			UISystem.SetScene (WeaponScene);
+			Loading loadingScene = new Loading();
+			UISystem.SetScene (loadingScene);
 		}
 
 		void HandleClassicButtonAction (object sender, TouchEventArgs e)
@@ -267,8 +267,8 @@ namespace Underline
 		{
 			sound.Play();
 			Globals.currentGameMode = GameMode.Wordsearch;
-			Loading WeaponScene = new Loading();
-			UISystem.SetScene (WeaponScene);
+			Loading loadingScene = new Loading();
+			UISystem.SetScene (loadingScene);
 		}
 
 	}

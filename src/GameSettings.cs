@@ -203,12 +203,9 @@ namespace Underline
 			CoinsTotal = 40000;
 			Lifelines = 5;
 			LifelineUnlockTotal = 0;
-			int[] classicDefaults = new int[10];
-			HighscoresClassic = classicDefaults;
-			int[] timeAttackDefaults = new int[10];
-			HighscoresTimeAttack = timeAttackDefaults;
-			int[] wordsearchDefaults = new int[10];
-			HighscoresWordsearch = wordsearchDefaults;
+			HighscoresClassic = new int[10];
+			HighscoresTimeAttack = new int[10];
+			HighscoresWordsearch = new int[10];
 			FirstPlay = true;
 		}
 		
@@ -220,7 +217,7 @@ namespace Underline
 			if(File.Exists("/Documents/GameSettings.xml"))
 			{
 				// Initialize BonusType array
-				Globals.gameSettings.BonusTypes = new Underline.BonusType[3];
+				Globals.gameSettings.BonusTypes = new BonusType[3];
 				
 				StreamReader gameSettingsReader = new StreamReader("/Documents/GameSettings.xml");
 				XmlTextReader gameSettingsXmlReader = new XmlTextReader(gameSettingsReader);
@@ -247,13 +244,13 @@ namespace Underline
 								SfxVolume = float.Parse(gameSettingsXmlReader.ReadElementContentAsString());
 								break;
 							case "Bonus1":
-								BonusTypes[0] = (Underline.BonusType)Enum.Parse(typeof(Underline.BonusType), gameSettingsXmlReader.ReadElementContentAsString());
+								BonusTypes[0] = (BonusType)Enum.Parse(typeof(BonusType), gameSettingsXmlReader.ReadElementContentAsString());
 								break;
 							case "Bonus2":
-								BonusTypes[1] = (Underline.BonusType)Enum.Parse(typeof(Underline.BonusType), gameSettingsXmlReader.ReadElementContentAsString());
+								BonusTypes[1] = (BonusType)Enum.Parse(typeof(BonusType), gameSettingsXmlReader.ReadElementContentAsString());
 								break;
 							case "Bonus3":
-								BonusTypes[2] = (Underline.BonusType)Enum.Parse(typeof(Underline.BonusType), gameSettingsXmlReader.ReadElementContentAsString());
+								BonusTypes[2] = (BonusType)Enum.Parse(typeof(BonusType), gameSettingsXmlReader.ReadElementContentAsString());
 								break;
 							case "CoinsTotal":
 								CoinsTotal = int.Parse(gameSettingsXmlReader.ReadElementContentAsString());
@@ -286,7 +283,7 @@ namespace Underline
 								HighscoresClassic[6] = int.Parse(gameSettingsXmlReader.ReadElementContentAsString());
 								break;
 							case "ClassicScore8":
-								HighscoresClassic[7] = int.Parse(gameSettingsXmlReader.ReadElementContentAsString());;
+								HighscoresClassic[7] = int.Parse(gameSettingsXmlReader.ReadElementContentAsString());
 								break;
 							case "ClassicScore9":
 								HighscoresClassic[8] = int.Parse(gameSettingsXmlReader.ReadElementContentAsString());
@@ -377,12 +374,9 @@ namespace Underline
 					CoinsTotal = 40000;
 					Lifelines = 5;
 					LifelineUnlockTotal = 0;
-					int[] classicDefaults = new int[10];
-					HighscoresClassic = classicDefaults;
-					int[] timeAttackDefaults = new int[10];
-					HighscoresTimeAttack = timeAttackDefaults;
-					int[] wordsearchDefaults = new int[10];
-					HighscoresWordsearch = wordsearchDefaults;
+					HighscoresClassic = new int[10];
+					HighscoresTimeAttack = new int[10];
+					HighscoresWordsearch = new int[10];
 					FirstPlay = true;
 					
 					Save();

@@ -12,7 +12,7 @@ namespace Underline
 {
 	public class IAPPopup : Dialog
 	{
-		private Label Label_1;
+		private Label titleLabel;
 		private Button CloseBtn;
 		
 		private SoundPlayer sound;
@@ -86,22 +86,22 @@ namespace Underline
 			
 			this.HideEffect = new TiltDropEffect();
 			
-			Label_1 = new Label();
-			Label_1.Name = "Label_1";
+			titleLabel = new Label();
+			titleLabel.Name = "Label_1";
 			CloseBtn = new Button();
 			CloseBtn.Name = "CloseBtn";
 			
-			// Settings for Label_1
-			Label_1.TextColor = new UIColor(1.000000f, 1.000000f, 1.000000f, 1.000000f);
-			Label_1.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 52, FontStyle.Bold);
-			Label_1.LineBreak = LineBreak.Clip;
-			Label_1.HorizontalAlignment = HorizontalAlignment.Center;
-			Label_1.Text = "Purchase Coins";
-			Label_1.PivotType = PivotType.MiddleCenter;
-			Label_1.SetPosition(this.X, this.Y - 130f);
-			Label_1.SetSize(310.000000f, 60.000000f);
-			Label_1.Anchors = Anchors.None;
-			Label_1.Visible = true;
+			// Settings for titleLabel
+			titleLabel.TextColor = new UIColor(1.000000f, 1.000000f, 1.000000f, 1.000000f);
+			titleLabel.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 52, FontStyle.Bold);
+			titleLabel.LineBreak = LineBreak.Clip;
+			titleLabel.HorizontalAlignment = HorizontalAlignment.Center;
+			titleLabel.Text = "Purchase Coins";
+			titleLabel.PivotType = PivotType.MiddleCenter;
+			titleLabel.SetPosition(this.X, this.Y - 130f);
+			titleLabel.SetSize(310.000000f, 60.000000f);
+			titleLabel.Anchors = Anchors.None;
+			titleLabel.Visible = true;
 			
 			// Settings for CloseBtn
 			CloseBtn.IconImage = null;
@@ -402,7 +402,7 @@ namespace Underline
 			
 			// Add child widgets to root widget
 			// All of the child widgets will be disposed with the root widget.
-			this.AddChildLast(Label_1);
+			this.AddChildLast(titleLabel);
 			this.AddChildLast(CloseBtn);
 			this.AddChildLast(coinsIAPBtn1);
 			this.AddChildLast(coinsIAPBtn2);

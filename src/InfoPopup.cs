@@ -1,5 +1,3 @@
-#define DEBUG
-
 using System;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Environment;
@@ -17,7 +15,7 @@ namespace Underline
 	public class InfoPopup : Dialog
 	{
 		// Control declarations
-		private Label Label_1;
+		private Label messageLabel;
 		private Button NoButton;
 		private Button YesButton;
 		private Button CloseBtn;
@@ -38,8 +36,8 @@ namespace Underline
 			actionToCall = action;
 						
 			// Instantiate and initialize controls
-			Label_1 = new Label();
-			Label_1.Name = "Label_1";
+			messageLabel = new Label();
+			messageLabel.Name = "Label_1";
 			
 			NoButton = new Button();
 			NoButton.Name = "NoButton";
@@ -50,11 +48,11 @@ namespace Underline
 			CloseBtn = new Button();
 			CloseBtn.Name = "CloseBtn";
 
-			Label_1.TextColor = new UIColor(1.0f, 1.0f, 1.0f, 1.0f);
-			Label_1.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 38, FontStyle.Regular);
-			Label_1.LineBreak = Sce.PlayStation.HighLevel.UI.LineBreak.Word;
-			Label_1.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
-			Label_1.Text = message;
+			messageLabel.TextColor = new UIColor(1.0f, 1.0f, 1.0f, 1.0f);
+			messageLabel.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 38, FontStyle.Regular);
+			messageLabel.LineBreak = Sce.PlayStation.HighLevel.UI.LineBreak.Word;
+			messageLabel.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
+			messageLabel.Text = message;
 
 			NoButton.IconImage = null;
 			NoButton.Style = ButtonStyle.Custom;
@@ -90,7 +88,7 @@ namespace Underline
 			CustomBackgroundImage = new ImageAsset("/Application/assets/Popup/popup-blank.png");
 			CustomBackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0);
 			CustomBackgroundColor = new UIColor(0.0f, 0.0f, 0.0f, 0.0f);
-			this.AddChildLast(Label_1);
+			this.AddChildLast(messageLabel);
 			this.AddChildLast(NoButton);
 			this.AddChildLast(YesButton);
 			this.AddChildLast(CloseBtn);
@@ -99,15 +97,15 @@ namespace Underline
 				MoveDirection = FourWayDirection.Left,
 			};
 			HideEffect = new TiltDropEffect();
-			Label_1.PivotType = PivotType.MiddleCenter;
+			messageLabel.PivotType = PivotType.MiddleCenter;
 			if (displayButtons == true) {
-				Label_1.SetPosition((Width / 2), (Height / 2) - 50);	
+				messageLabel.SetPosition((Width / 2), (Height / 2) - 50);	
 			} else {
-				Label_1.SetPosition((Width / 2), (Height / 2));
+				messageLabel.SetPosition((Width / 2), (Height / 2));
 			}
-			Label_1.SetSize(450.0f, 300.0f);
-			Label_1.Anchors = Anchors.None;
-			Label_1.Visible = true;
+			messageLabel.SetSize(450.0f, 300.0f);
+			messageLabel.Anchors = Anchors.None;
+			messageLabel.Visible = true;
 			NoButton.PivotType = PivotType.MiddleCenter;
 			NoButton.SetPosition(420.0f, 334.0f);
 			NoButton.SetSize(199.0f, 65.0f);

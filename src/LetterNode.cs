@@ -207,9 +207,7 @@ namespace Underline
 			sequence.Add(new ScaleTo( new Vector2(0.2f,0.2f), 0.10f ) );
 			sequence.Add(new CallFunc( () =>
 			{
-				var tempTile2 = tempTile;
-				
-				GameScene.Instance.tilesUsed.RemoveChild(tempTile2, true);
+				GameScene.Instance.tilesUsed.RemoveChild(tempTile, true);
 				
 			}
 			));
@@ -222,8 +220,7 @@ namespace Underline
 			sequence2.Add(new CallFunc( () =>
 			{
 				
-				var currentMultiplier2 = currentMultiplier;
-				SwapTileForMultiplier(currentMultiplier2);
+				SwapTileForMultiplier(currentMultiplier);
 				
 			}
 			));
@@ -282,9 +279,7 @@ namespace Underline
 			sequence.Add(new ScaleTo( new Vector2(0.2f,0.2f), 0.10f ) );
 			sequence.Add(new CallFunc( () =>
 			{
-				var tempTile2 = tempTile;
-				
-				GameScene.Instance.tilesUsed.RemoveChild(tempTile2, true);
+				GameScene.Instance.tilesUsed.RemoveChild(tempTile, true);
 				
 			}
 			));
@@ -297,8 +292,7 @@ namespace Underline
 			sequence2.Add(new CallFunc( () =>
 			{
 				
-				var bonusType2 = bonusType;
-				SwapTileWithBonus(bonusType2);
+				SwapTileWithBonus(bonusType);
 				
 			}
 			));

@@ -13,7 +13,7 @@ namespace Underline
 	public class LifelinePopup : Dialog
 	{
 		// Control declarations
-		private Label Label_1;
+		private Label messageLabel;
 		private Button NoButton;
 		private Button YesButton;
 		private Button CloseBtn;
@@ -31,18 +31,18 @@ namespace Underline
 			sound.Volume = Globals.gameSettings.SfxVolume;
 
 			// Instantiate and initialize controls
-			Label_1 = new Label();
-			Label_1.Name = "Label_1";
-			Label_1.TextColor = new UIColor(1.0f, 1.0f, 1.0f, 1.0f);
-			Label_1.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 38, FontStyle.Regular);
-			Label_1.LineBreak = Sce.PlayStation.HighLevel.UI.LineBreak.Word;
-			Label_1.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
-			Label_1.Text = "Use a lifeline and play on?\nLifelines: " + Globals.gameSettings.Lifelines;
-			Label_1.PivotType = PivotType.MiddleCenter;
-			Label_1.SetPosition((Width / 2), (Height / 2) - 50);	
-			Label_1.SetSize(450.0f, 300.0f);
-			Label_1.Anchors = Anchors.None;
-			Label_1.Visible = true;
+			messageLabel = new Label();
+			messageLabel.Name = "Label_1";
+			messageLabel.TextColor = new UIColor(1.0f, 1.0f, 1.0f, 1.0f);
+			messageLabel.Font = new UIFont("/Application/assets/OpenSans-Regular.ttf", 38, FontStyle.Regular);
+			messageLabel.LineBreak = Sce.PlayStation.HighLevel.UI.LineBreak.Word;
+			messageLabel.HorizontalAlignment = Sce.PlayStation.HighLevel.UI.HorizontalAlignment.Center;
+			messageLabel.Text = "Use a lifeline and play on?\nLifelines: " + Globals.gameSettings.Lifelines;
+			messageLabel.PivotType = PivotType.MiddleCenter;
+			messageLabel.SetPosition((Width / 2), (Height / 2) - 50);	
+			messageLabel.SetSize(450.0f, 300.0f);
+			messageLabel.Anchors = Anchors.None;
+			messageLabel.Visible = true;
 			
 			NoButton = CreateButton("NoButton", "no", 420.0f, 334.0f, 199.0f, 65.0f);
 			YesButton = CreateButton("YesButton", "yes", 202.0f, 334.0f, 199.0f, 65.0f);
@@ -52,7 +52,7 @@ namespace Underline
 			CustomBackgroundImage = new ImageAsset("/Application/assets/Popup/popup-blank.png");
 			CustomBackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0);
 			CustomBackgroundColor = new UIColor(0.0f, 0.0f, 0.0f, 0.0f);
-			this.AddChildLast(Label_1);
+			this.AddChildLast(messageLabel);
 			this.AddChildLast(NoButton);
 			this.AddChildLast(YesButton);
 			this.AddChildLast(CloseBtn);

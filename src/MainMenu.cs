@@ -102,12 +102,12 @@ namespace Underline
 			{
 				case Sce.PlayStation.HighLevel.UI.LayoutOrientation.Vertical:
 					BunjeeJumpEffect Effect1 = new BunjeeJumpEffect();
-					Effect1.Widget = (Widget) UnderlineTitle;
+					Effect1.Widget = UnderlineTitle;
 					Effect1.Start();
 					break;
 				default:
 					BunjeeJumpEffect Effect2 = new BunjeeJumpEffect();
-					Effect2.Widget = (Widget) UnderlineTitle;
+					Effect2.Widget = UnderlineTitle;
 					Effect2.Start();
 					break;
 			}

@@ -97,8 +97,8 @@ namespace Underline
 			RootWidget.AddChildLast (restartGameBtn);
 			RootWidget.AddChildLast (returnToMenuBtn);
 
-			foreach (Widget mainMenuChild in RootWidget.Children) {
-				Utilities.ResizeUI (mainMenuChild);
+			foreach (Widget child in RootWidget.Children) {
+				Utilities.ResizeUI (child);
 			}
 		}
 
@@ -122,13 +122,13 @@ namespace Underline
 		{
 			if(GameScene.Instance.chosenGameMode == GameMode.Classic || GameScene.Instance.chosenGameMode == GameMode.TimeAttack)
 			{
-				WeaponSelectScene gameScene = new WeaponSelectScene ();
-				UISystem.SetScene (gameScene);
+				WeaponSelectScene weaponSelectScene = new WeaponSelectScene ();
+				UISystem.SetScene (weaponSelectScene);
 			}
 			else if(GameScene.Instance.chosenGameMode == GameMode.PassNPlay || GameScene.Instance.chosenGameMode == GameMode.Wordsearch)
 			{
-				Loading gameScene = new Loading ();
-				UISystem.SetScene (gameScene);
+				Loading loadingScene = new Loading ();
+				UISystem.SetScene (loadingScene);
 			}
 
 
@@ -148,11 +148,11 @@ namespace Underline
 
 		void HandleReturnToMenuBtnButtonAction (object sender, TouchEventArgs e)
 		{
-			Dialog restartInfo = new InfoPopup ("Are you sure you want to return to the main menu?\n\nAll progress will be lost from the current game.", true, HandleReturnToMenuAction);
-			restartInfo.ShowEffect = new SlideInEffect(restartInfo, 400.0f, FourWayDirection.Down,
+			Dialog returnToMenuInfo = new InfoPopup ("Are you sure you want to return to the main menu?\n\nAll progress will be lost from the current game.", true, HandleReturnToMenuAction);
+			returnToMenuInfo.ShowEffect = new SlideInEffect(returnToMenuInfo, 400.0f, FourWayDirection.Down,
 				SlideInEffectInterpolator.EaseOutQuad);
-			restartInfo.HideEffect = new TiltDropEffect();
-			restartInfo.Show ();
+			returnToMenuInfo.HideEffect = new TiltDropEffect();
+			returnToMenuInfo.Show ();
 		}
 
 		void HandleReturnToMenuAction (object sender, TouchEventArgs e)

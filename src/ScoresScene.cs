@@ -36,8 +36,8 @@ namespace Underline
 			InitializeWidget();
 			
 			// Loading sounds
-			Sound sound_Sound = new Sound("/Application/assets/Sounds/button-click.wav");
-			sound = sound_Sound.CreatePlayer();
+			Sound clickSound = new Sound("/Application/assets/Sounds/button-click.wav");
+			sound = clickSound.CreatePlayer();
 			sound.Volume = Globals.gameSettings.SfxVolume;
 			
 			// Create background

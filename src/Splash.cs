@@ -63,8 +63,8 @@ namespace Underline
 			
 			if((DateTime.Now - startTime).Seconds >= 3)
 			{
-				MainMenu popup = new MainMenu();
-				UISystem.SetScene(popup);
+				MainMenu mainMenu = new MainMenu();
+				UISystem.SetScene(mainMenu);
 			}
 		}
 

@@ -150,8 +150,8 @@ namespace Underline
         {
             InitializeWidget();
 
-            Sound sound2 = new Sound("/Application/assets/Sounds/button-click.wav");
-            sound = sound2.CreatePlayer();
+            Sound clickSound = new Sound("/Application/assets/Sounds/button-click.wav");
+            sound = clickSound.CreatePlayer();
             sound.Volume = Globals.gameSettings.SfxVolume;
 
             currentCoinsBalance = Globals.gameSettings.CoinsTotal;
@@ -390,9 +390,8 @@ namespace Underline
 
         public void InitLayout()
         {
-            UIFont mainFont = new UIFont("/Application/assets/OpenSans-Regular.ttf", 28, FontStyle.Regular);
             UIFont otherFont = new UIFont("/Application/assets/OpenSans-Regular.ttf", 30, FontStyle.Regular);
-            UIFont otherFontSmall = new UIFont("/Application/assets/OpenSans-Regular.ttf", 32, FontStyle.Regular);
+            UIFont infoFont = new UIFont("/Application/assets/OpenSans-Regular.ttf", 32, FontStyle.Regular);
             // 
             // Bgd 
             // 
@@ -405,7 +404,7 @@ namespace Underline
             bonus1Image.IconImage = null;
             bonus1Image.Style = ButtonStyle.Custom;
             bonus1Image.CustomImage = vowelBlastLarge;
-            bonus1Image.PivotType = (PivotType.MiddleCenter);
+            bonus1Image.PivotType = PivotType.MiddleCenter;
             bonus1Image.SetPosition(202.0f, 393.0f);
             bonus1Image.SetSize(91.0f, 91.0f);
             bonus1Image.Anchors = Anchors.None;
@@ -415,7 +414,7 @@ namespace Underline
             bonus2Image.IconImage = null;
             bonus2Image.Style = ButtonStyle.Custom;
             bonus2Image.CustomImage = vowelBlastLarge;
-            bonus2Image.PivotType = (PivotType.MiddleCenter);
+            bonus2Image.PivotType = PivotType.MiddleCenter;
             bonus2Image.SetPosition(377.0f, 393.0f);
             bonus2Image.SetSize(91.0f, 91.0f);
             bonus2Image.Anchors = Anchors.None;
@@ -425,7 +424,7 @@ namespace Underline
             bonus3Image.IconImage = null;
             bonus3Image.Style = ButtonStyle.Custom;
             bonus3Image.CustomImage = vowelBlastLarge;
-            bonus3Image.PivotType = (PivotType.MiddleCenter);
+            bonus3Image.PivotType = PivotType.MiddleCenter;
             bonus3Image.Anchors = Anchors.None;
             bonus3Image.SetPosition(555.0f, 393.0f);
             bonus3Image.SetSize(91.0f, 91.0f);
@@ -433,21 +432,21 @@ namespace Underline
             bonus3Image.Enabled = false;
 
             bonus1Header.Image = new ImageAsset("/Application/assets/UI/WeaponSelection/text-weapons-choose.png");
-            bonus1Header.PivotType = (PivotType.MiddleCenter);
+            bonus1Header.PivotType = PivotType.MiddleCenter;
             bonus1Header.SetPosition(202.0f, 480.0f);
             bonus1Header.SetSize(179.0f, 28.0f);
             bonus1Header.Anchors = Anchors.None;
             bonus1Header.Visible = true;
 
             bonus2Header.Image = new ImageAsset("/Application/assets/UI/WeaponSelection/text-weapons-choose.png");
-            bonus2Header.PivotType = (PivotType.MiddleCenter);
+            bonus2Header.PivotType = PivotType.MiddleCenter;
             bonus2Header.SetPosition(377.0f, 480.0f);
             bonus2Header.SetSize(179.0f, 28.0f);
             bonus2Header.Anchors = Anchors.None;
             bonus2Header.Visible = true;
 
             bonus3Header.Image = new ImageAsset("/Application/assets/UI/WeaponSelection/text-weapons-choose.png");
-            bonus3Header.PivotType = (PivotType.MiddleCenter);
+            bonus3Header.PivotType = PivotType.MiddleCenter;
             bonus3Header.SetPosition(555.0f, 480.0f);
             bonus3Header.SetSize(179.0f, 28.0f);
             bonus3Header.Anchors = Anchors.None;
@@ -457,7 +456,7 @@ namespace Underline
             vowelBlastBtn.IconImage = null;
             vowelBlastBtn.Style = ButtonStyle.Custom;
             vowelBlastBtn.CustomImage = vowelBlastSettings;
-            vowelBlastBtn.PivotType = (PivotType.MiddleCenter);
+            vowelBlastBtn.PivotType = PivotType.MiddleCenter;
             vowelBlastBtn.SetPosition(151.0f, 217.0f);
             vowelBlastBtn.SetSize(83.0f, 83.0f);
             vowelBlastBtn.Anchors = Anchors.None;
@@ -467,7 +466,7 @@ namespace Underline
             shuffleBtn.IconImage = null;
             shuffleBtn.Style = ButtonStyle.Custom;
             shuffleBtn.CustomImage = shuffleSettings;
-            shuffleBtn.PivotType = (PivotType.MiddleCenter);
+            shuffleBtn.PivotType = PivotType.MiddleCenter;
             shuffleBtn.SetPosition(244.0f, 217.0f);
             shuffleBtn.SetSize(83.0f, 83.0f);
             shuffleBtn.Anchors = Anchors.None;
@@ -477,7 +476,7 @@ namespace Underline
             headStartBtn.IconImage = null;
             headStartBtn.Style = ButtonStyle.Custom;
             headStartBtn.CustomImage = headStartSettings;
-            headStartBtn.PivotType = (PivotType.MiddleCenter);
+            headStartBtn.PivotType = PivotType.MiddleCenter;
             headStartBtn.SetPosition(336.0f, 217.0f);
             headStartBtn.SetSize(83.0f, 83.0f);
             headStartBtn.Anchors = Anchors.None;
@@ -487,7 +486,7 @@ namespace Underline
             freezeBtn.IconImage = null;
             freezeBtn.Style = ButtonStyle.Custom;
             freezeBtn.CustomImage = freezeSettings;
-            freezeBtn.PivotType = (PivotType.MiddleCenter);
+            freezeBtn.PivotType = PivotType.MiddleCenter;
             freezeBtn.SetPosition(428.0f, 217.0f);
             freezeBtn.SetSize(83.0f, 83.0f);
             freezeBtn.Anchors = Anchors.None;
@@ -497,7 +496,7 @@ namespace Underline
             anythingGoesBtn.IconImage = null;
             anythingGoesBtn.Style = ButtonStyle.Custom;
             anythingGoesBtn.CustomImage = anythingGoesSettings;
-            anythingGoesBtn.PivotType = (PivotType.MiddleCenter);
+            anythingGoesBtn.PivotType = PivotType.MiddleCenter;
             anythingGoesBtn.SetPosition(520.0f, 217.0f);
             anythingGoesBtn.SetSize(83.0f, 83.0f);
             anythingGoesBtn.Anchors = Anchors.None;
@@ -507,24 +506,24 @@ namespace Underline
             lineClearBtn.IconImage = null;
             lineClearBtn.Style = ButtonStyle.Custom;
             lineClearBtn.CustomImage = lineClearSettings;
-            lineClearBtn.PivotType = (PivotType.MiddleCenter);
+            lineClearBtn.PivotType = PivotType.MiddleCenter;
             lineClearBtn.SetPosition(612.0f, 217.0f);
             lineClearBtn.SetSize(83.0f, 83.0f);
             lineClearBtn.Anchors = Anchors.None;
             lineClearBtn.Visible = true;
 
             this.infoText.SetPosition(265.0f, 120.0f);
-            this.infoText.PivotType = (PivotType.MiddleCenter);
+            this.infoText.PivotType = PivotType.MiddleCenter;
             this.infoText.LineBreak = LineBreak.Word;
             this.infoText.LineGap = 0.5f;
             this.infoText.SetSize(500.0f, 80.0f);
             this.infoText.Anchors = Anchors.None;
-            this.infoText.Font = otherFontSmall;
+            this.infoText.Font = infoFont;
             this.infoText.TextColor = new UIColor(0.5f, 0.5f, 0.5f, 1.0f);
             this.infoText.HorizontalAlignment = HorizontalAlignment.Center;
             this.infoText.Text = "Choose up to 3 weapons to help in game";
 
-            this.vowelBlastCost.PivotType = (PivotType.MiddleCenter);
+            this.vowelBlastCost.PivotType = PivotType.MiddleCenter;
             this.vowelBlastCost.SetPosition(151.0f, 280.0f);
             this.vowelBlastCost.SetSize(80.0f, 60.0f);
             this.vowelBlastCost.Anchors = Anchors.None;
@@ -538,7 +537,7 @@ namespace Underline
                 HorizontalOffset = -1.0f
             };
 
-            this.shuffleCost.PivotType = (PivotType.MiddleCenter);
+            this.shuffleCost.PivotType = PivotType.MiddleCenter;
             this.shuffleCost.SetPosition(244.0f, 280.0f);
             this.shuffleCost.SetSize(80.0f, 60.0f);
             this.shuffleCost.Anchors = Anchors.None;
@@ -552,7 +551,7 @@ namespace Underline
                 HorizontalOffset = -1.0f
             };
 
-            this.headStartCost.PivotType = (PivotType.MiddleCenter);
+            this.headStartCost.PivotType = PivotType.MiddleCenter;
             this.headStartCost.SetPosition(336.0f, 280.0f);
             this.headStartCost.SetSize(80.0f, 60.0f);
             this.headStartCost.Anchors = Anchors.None;
@@ -566,7 +565,7 @@ namespace Underline
                 HorizontalOffset = -1.0f
             };
 
-            this.freezeCost.PivotType = (PivotType.MiddleCenter);
+            this.freezeCost.PivotType = PivotType.MiddleCenter;
             this.freezeCost.SetPosition(428.0f, 280.0f);
             this.freezeCost.SetSize(80.0f, 60.0f);
             this.freezeCost.Anchors = Anchors.None;
@@ -580,7 +579,7 @@ namespace Underline
                 HorizontalOffset = -1.0f
             };
 
-            this.anythingGoesCost.PivotType = (PivotType.MiddleCenter);
+            this.anythingGoesCost.PivotType = PivotType.MiddleCenter;
             this.anythingGoesCost.SetPosition(520.0f, 280.0f);
             this.anythingGoesCost.SetSize(80.0f, 60.0f);
             this.anythingGoesCost.Anchors = Anchors.None;
@@ -594,7 +593,7 @@ namespace Underline
                 HorizontalOffset = -1.0f
             };
 
-            this.lineClearCost.PivotType = (PivotType.MiddleCenter);
+            this.lineClearCost.PivotType = PivotType.MiddleCenter;
             this.lineClearCost.SetPosition(612.0f, 280.0f);
             this.lineClearCost.SetSize(80.0f, 60.0f);
             this.lineClearCost.Anchors = Anchors.None;
@@ -608,7 +607,7 @@ namespace Underline
                 HorizontalOffset = -1.0f
             };
 
-            this.coinsTotal.PivotType = (PivotType.MiddleCenter);
+            this.coinsTotal.PivotType = PivotType.MiddleCenter;
             this.coinsTotal.SetPosition(780.0f, 67.0f);
             this.coinsTotal.SetSize(200.0f, 60.0f);
             this.coinsTotal.Anchors = Anchors.None;
@@ -629,7 +628,7 @@ namespace Underline
                 BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
 
             };
-            this.PlayBtn.PivotType = (PivotType.MiddleCenter);
+            this.PlayBtn.PivotType = PivotType.MiddleCenter;
             this.PlayBtn.SetPosition(793.0f, 400.0f);
             this.PlayBtn.SetSize(238.0f, 237.0f);
             this.PlayBtn.Anchors = Anchors.None;
@@ -646,7 +645,7 @@ namespace Underline
                 BackgroundDisabledImage = null,
                 BackgroundNinePatchMargin = new NinePatchMargin(0, 0, 0, 0),
             };
-            this.buyCoinsBtn.PivotType = (PivotType.MiddleCenter);
+            this.buyCoinsBtn.PivotType = PivotType.MiddleCenter;
             this.buyCoinsBtn.SetPosition(791.0f, 69.0f);
             this.buyCoinsBtn.SetSize(43.0f, 36.0f);
             this.buyCoinsBtn.Anchors = Anchors.None;
